@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class StepLevelStart : Step
+{
+	public override void OnEnter()
+	{
+	}
+}
