@@ -100,8 +100,8 @@ public class Ball : BaseMonoObject
 					if (_collisioned.Contains(brickCol.GetInstanceID()) == false)
 					{
 						_collisioned.Add(brickCol.GetInstanceID());
-						FieldObject brick = brickCol.gameObject.GetComponentInParent<FieldObject>();
-						brick.Damage(MonoSingleton<GameInfo>.Instance.totalBallDamage);
+						FieldObject obj = brickCol.gameObject.GetComponentInParent<FieldObject>();
+						obj.Damage(MonoSingleton<GameInfo>.Instance.totalBallDamage);
 						transform.position += transform.up * BlickRaycast._castHit.distance;
 						return dist - BlickRaycast._castHit.distance;
 					}

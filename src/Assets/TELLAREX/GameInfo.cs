@@ -26,6 +26,7 @@ public class GameData
 
 public class GameInfo : MonoSingleton<GameInfo>
 {
+    public enum eFreeAds { endpoint }
     protected int _bundleVersionCode;
     // 게임 상황 변수 게임 저장 아님!
     protected eGamePlayType _gamePlayType;

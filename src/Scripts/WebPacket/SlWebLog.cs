@@ -2,49 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-#region Log 패킷 데이터
-#region SendLog 패킷  
-[Serializable]
-public struct reqSendLog
-{
-    public string userId;
-    public string action;
-    public string comment;
-
-    public override string ToString()
-    {
-        string str = string.Empty;
-        if (userId != null)
-            str += "userId = " + userId.ToString() + "\n";
-        if (action != null)
-            str += "action = " + action.ToString() + "\n";
-        if (comment != null)
-            str += "comment = " + comment.ToString() + "\n";
-        return str;
-    }
-}
-#endregion //SendLog 패킷  
-
-#region SendListLog 패킷  
-[Serializable]
-public struct reqSendListLog
-{
-    public string userId;
-    public stLog[] listLog;
-
-    public override string ToString()
-    {
-        string str = string.Empty;
-        if (userId != null)
-            str += "userId = " + userId.ToString() + "\n";
-        for (int i = 0; i < listLog.Length; i++)
-            str += string.Format("{0}[{1}]={2}\n", "listLog", i, listLog[i]);
-        return str;
-    }
-}
-#endregion //SendListLog 패킷  
-
-#endregion // Log 패킷 데이터
 
 public class SlWebLog : SlWebNet
 {

@@ -188,7 +188,7 @@ public class StepVersionCheck : IntroStep
     {
         respCurClientVer clientVer = JsonUtility.FromJson<respCurClientVer>(o);
 
-        if (clientVer.result != global::respCurClientVer.eResult.Success)
+        if (clientVer.result != eServerResult.Success)
         {
             MsgBox mb = MsgBox.Create(clientVer.result.ToString());
             mb.OnOK = Quit;

@@ -137,7 +137,7 @@ public class StageManager : BaseManager<StageManager>
     {
         _preloadingCount = 0;
 
-        if (MonoSingleton<GameInfo>.Instance.GamePlayType == GameInfo.ePlayType.Normal)
+        if (MonoSingleton<GameInfo>.Instance.GamePlayType == eGamePlayType.Single)
         {
             ++_preloadingCount;
 

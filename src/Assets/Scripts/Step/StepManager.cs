@@ -4,6 +4,7 @@ using System.Collections.Generic;
 //! 스텝을 관리하는 클래스 
 public class StepManager : BaseManager<StepManager>
 {
+    public enum eStepName { StepTitle, StepPlayEnter, StepMultiPlayEnter, StepLevelStart, StepObjectDown, StepUserInput, StepUseItem, StepProgress, StepLevelFail, StepContinue, StepWaitOtherUserEnd, StepStageEnd }
     protected string _currStepName;
     public Step[] _steps;
     public Step _startStep;

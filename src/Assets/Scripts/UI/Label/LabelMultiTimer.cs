@@ -6,7 +6,7 @@ public class LabelMultiTimer : BaseMonoObject
 
     private void Update()
     {
-        if (GamePlayType.Single == GameInfo.Instance.GamePlayType)
+        if (eGamePlayType.Single == GameInfo.Instance.GamePlayType)
         {
             return;
         }

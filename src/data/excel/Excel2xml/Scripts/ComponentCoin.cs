@@ -46,7 +46,7 @@ public class ComponentCoin : ObjectComponent
 	{
 		// 코인 오브젝트 생성 
 		string objName = "getcoinobject" + ( 1 < coin ? coin.ToString() : string.Empty );
-		GameObject coinObject = BaseInstance<StageObjectManager>.Instance.CreateObject( objName );
+		GameObject coinObject = BaseInstance<StageObjectManager>.Instance.CreateObject( objName, BaseInstance<StageObjectManager>.Instance.transform );
 		BaseInstance<StageObjectManager>.Instance.SetCoinObjParent( coinObject.transform );
 		if ( null != Parent )
 		{

@@ -368,7 +368,7 @@ public class FieldObject : BaseMonoObject
 			if ( null != _goEffectNode )
 			{		
 				string strChainKill = xml.GetString( MonoSingleton<GameInfo>.Instance.ChainKill, Static._data );
-				ShowStateLabel.ShowChainKill( _goEffectNode.position, strChainKill );
+				ShowStateLabel.ShowChainKill( _goEffectNode.position, strChainKill, MonoSingleton<GameInfo>.Instance.ChainKill );
 			}
 		}
 	}

@@ -1,0 +1,8 @@
+public enum eWindowType
+{
+    Window,
+    Popup,
+    Tab,
+    MsgBox,
+    AniWindow,
+}

@@ -1,0 +1,5 @@
+public enum eGamePlayType
+{
+    Single,
+    MultiScore,
+}

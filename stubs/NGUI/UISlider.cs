@@ -1,0 +1,17 @@
+// Stand-in for NGUI's UISlider and UIScrollBar (NGUI is not available here): a value from 0 to 1.
+using UnityEngine;
+
+public class UISlider : MonoBehaviour
+{
+    [SerializeField] float mValue = 1f;
+
+    public float value
+    {
+        get { return mValue; }
+        set { mValue = Mathf.Clamp01(value); }
+    }
+}
+
+public class UIScrollBar : UISlider
+{
+}
