@@ -1,6 +1,8 @@
 // The host's game session: the frame loop at 30 frames a second and the typed commands.
 using System;
 using System.IO;
+using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
@@ -11,6 +13,7 @@ namespace Minebreaker.Host
         public const float FrameTime = 1f / 30f;
 
         readonly TextWriter _out;
+        readonly HashSet<int> _msgBoxes = new HashSet<int>();
 
         public Game(TextWriter output)
         {
@@ -47,6 +50,7 @@ namespace Minebreaker.Host
                 System.Threading.Thread.Sleep(10);
             EngineLoop.Tick(FrameTime);
             Input.EndFrame();
+            ReportMsgBoxes();
             if (Application.quitRequested)
                 Quit = true;
         }
@@ -66,12 +70,73 @@ namespace Minebreaker.Host
                 case "show":
                     _out.Write(Screen.Show());
                     break;
+                case "click":
+                    Click<UIButton>(arg);
+                    break;
+                case "toggle":
+                    Click<UIToggle>(arg);
+                    break;
+                case "type":
+                    string[] field = arg.Split(' ', 2);
+                    UIInput input = Find<UIInput>(field[0]);
+                    if (input != null)
+                        input.value = field.Length > 1 ? field[1] : string.Empty;
+                    break;
+                case "touch":
+                case "drag":
+                case "release":
+                    string[] xy = arg.Split(' ');
+                    var pos = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0f);
+                    UICamera.Touch(words[0] == "touch" ? UICamera.TouchPress : words[0] == "drag" ? UICamera.TouchDrag : UICamera.TouchRelease, pos);
+                    break;
+                case "key":
+                    Input.PressKey(KeyCode.Escape);
+                    Frame();
+                    break;
+                case "ad":
+                    if (!(arg == "finish" ? AdService.Finish() : AdService.Skip()))
+                        _out.WriteLine("no video is open");
+                    break;
+                case "peer":
+                    GooglePlayGames.PlayGamesPlatform.Peer(arg);
+                    break;
+                case "battery":
+                    AndroidJavaObject.Device["battery"] = int.Parse(arg);
+                    break;
                 case "quit":
                     Quit = true;
                     break;
                 default:
                     _out.WriteLine("unknown command: " + line);
                     break;
+            }
+            ReportMsgBoxes();
+        }
+
+        // Finds the active component named so, in the topmost window first.
+        T Find<T>(string name) where T : Component
+        {
+            IEnumerable<GameObject> roots = Screen.Windows().Select(w => w.gameObject).Concat(EngineLoop.RootObjects);
+            T found = roots.SelectMany(r => r.GetComponentsInChildren<T>()).FirstOrDefault(c => c.name == name);
+            if (found == null)
+                _out.WriteLine("no " + typeof(T).Name + " " + name);
+            return found;
+        }
+
+        void Click<T>(string name) where T : Component
+        {
+            T target = Find<T>(name);
+            if (target != null && !UICamera.Click(target.gameObject))
+                _out.WriteLine(name + " is disabled");
+        }
+
+        // Message boxes are printed as they open.
+        void ReportMsgBoxes()
+        {
+            foreach (MsgBox box in UnityEngine.Object.FindObjectsOfType<MsgBox>())
+            {
+                if (_msgBoxes.Add(box.GetInstanceID()))
+                    _out.WriteLine("[msgbox] " + (box._uiLabelTitle != null && !string.IsNullOrEmpty(box._uiLabelTitle.text) ? box._uiLabelTitle.text + ": " : "") + box._uiLabelComment.text);
             }
         }
     }

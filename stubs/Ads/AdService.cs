@@ -68,7 +68,6 @@ public static class AdService
         Action<bool> done = _videoDone;
         if (done == null)
         {
-            EngineLoop.Report("ad", "no video is open");
             return false;
         }
         _videoDone = null;

@@ -37,10 +37,8 @@ namespace UnityEngine
         public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
         public Component GetComponent(string type) { return m_gameObject.GetComponent(type); }
-        public bool TryGetComponent<T>(out T component) { return m_gameObject.TryGetComponent(out component); }
         public Component[] GetComponents(Type type) { return m_gameObject.GetComponents(type); }
         public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
-        public void GetComponents<T>(List<T> results) { m_gameObject.GetComponents(results); }
         public Component GetComponentInChildren(Type type) { return m_gameObject.GetComponentInChildren(type, false); }
         public Component GetComponentInChildren(Type type, bool includeInactive) { return m_gameObject.GetComponentInChildren(type, includeInactive); }
         public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(false); }
@@ -49,8 +47,6 @@ namespace UnityEngine
         public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return m_gameObject.GetComponentsInChildren(type, includeInactive); }
         public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public void GetComponentsInChildren<T>(List<T> results) { m_gameObject.GetComponentsInChildren(false, results); }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { m_gameObject.GetComponentsInChildren(includeInactive, results); }
         public Component GetComponentInParent(Type type) { return m_gameObject.GetComponentInParent(type, false); }
         public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(false); }
         public T GetComponentInParent<T>(bool includeInactive) { return m_gameObject.GetComponentInParent<T>(includeInactive); }
@@ -98,9 +94,7 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout { get; set; }
 
-        public static void print(object message) { Debug.Log(message); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine, null); }
 

@@ -86,9 +86,8 @@ namespace UnityEngine
                 return null;
             }
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type rt in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (rt != null && !rt.IsAbstract && GetComponent(rt) == null)
-                        AddComponent(rt);
+                if (!req.m_Type0.IsAbstract && GetComponent(req.m_Type0) == null)
+                    AddComponent(req.m_Type0);
             Component c = (Component)Activator.CreateInstance(type, true);
             c.m_gameObject = this;
             m_components.Add(c);
@@ -113,12 +112,6 @@ namespace UnityEngine
             return null;
         }
 
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public Component[] GetComponents(Type type)
         {
             List<Component> list = new List<Component>();
@@ -133,12 +126,6 @@ namespace UnityEngine
             foreach (Component c in m_components)
                 if (!c.m_destroyed && c is T t) list.Add(t);
             return list.ToArray();
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponents<T>());
         }
 
         public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
@@ -173,13 +160,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponentsInChildren<T>(includeInactive));
-        }
-
-        public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
 
         public Component GetComponentInParent(Type type) { return GetComponentInParent(type, false); }
 

@@ -63,7 +63,6 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t) { EngineLoop.QueueDestroy(obj, t, false); }
         public static void DestroyImmediate(Object obj) { EngineLoop.DestroyNow(obj, false); }
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { EngineLoop.DestroyNow(obj, allowDestroyingAssets); }
-        public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
 
         public static void DontDestroyOnLoad(Object target)
         {

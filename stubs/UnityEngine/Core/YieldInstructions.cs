@@ -49,24 +49,6 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_predicate;
-
-        public WaitUntil(Func<bool> predicate) { m_predicate = predicate; }
-
-        public override bool keepWaiting { get { return !m_predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_predicate;
-
-        public WaitWhile(Func<bool> predicate) { m_predicate = predicate; }
-
-        public override bool keepWaiting { get { return m_predicate(); } }
-    }
-
     // As Unity: an enumerator that yields null while keepWaiting is true.
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -98,17 +80,14 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
-        public int priority { get; set; }
         public bool allowSceneActivation { get; set; } = true;
 
-        public event Action<AsyncOperation> completed;
 
         internal void SetDone()
         {
             if (isDone) return;
             progress = 1f;
             isDone = true;
-            completed?.Invoke(this);
         }
     }
 }
