@@ -103,6 +103,10 @@ namespace Minebreaker.Host
                 case "battery":
                     AndroidJavaObject.Device["battery"] = int.Parse(arg);
                     break;
+                case "server":
+                    if (arg == "up")
+                        Services.GameServerUp();
+                    break;
                 case "quit":
                     Quit = true;
                     break;

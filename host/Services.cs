@@ -22,11 +22,19 @@ namespace Minebreaker.Host
                 return;
             GameServer = new GameServer();
             if (System.Environment.GetEnvironmentVariable("MINEBREAKER_SERVER") != "off")
-                GameServer.Start(GameServerPort);
+                GameServerUp();
             PatchServer = new PatchServer(Path.Combine(Application.dataPath, "..", "Patch"));
             PatchServer.Start(PatchServerPort);
             HighScore = new HighScoreServer(Application.persistentDataPath);
-            HighScore.Start(HighScorePort);
+            if (System.Environment.GetEnvironmentVariable("MINEBREAKER_RANK") != "off")
+                HighScore.Start(HighScorePort);
+        }
+
+        // Host command "server up": the game server starts listening (if it does not yet).
+        public static void GameServerUp()
+        {
+            if (GameServer.Port == 0)
+                GameServer.Start(GameServerPort);
         }
     }
 }

@@ -61,6 +61,7 @@ public class GamePlayPartsTests
     [Fact]
     public void MemoryPoolManager_GetGivesBackAReleasedObject_OnlyUnderItsKey()
     {
+        MonoInstanceObject.ApplicationIsQuitting = false;
         GameObject ball = new GameObject("ball");
         MemoryPoolManager pool = MonoSingleton<MemoryPoolManager>.Instance;
         Assert.Null(pool.Get<GameObject>("test ball"));

@@ -9,6 +9,7 @@ public class ServicesTests
     private static emFirebaseDatabase SignedInDatabase()
     {
         EngineLoop.Reset();
+        MonoInstanceObject.ApplicationIsQuitting = false;
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "minebreaker-firebase-" + Guid.NewGuid().ToString("N"));
         MonoSingleton<MCGoogle>.Instance.SingIn((success, msg) => { });
         MonoSingleton<GameAuth>.Instance.AuthComplete(GameAuth.eAuth.Firebase, GameAuth.eAuthState.Success);

@@ -22,6 +22,8 @@ namespace Servers
         // Settings: MINEBREAKER_SERVER_VERSION (version CurClientVer answers), MINEBREAKER_SERVER_RESULT (result name or number).
         public int Version = ReadVersion();
         public int Result = ReadResult();
+        // The body last received at each path asked for (e.g. "account/ChangeNick.json"), for tests.
+        public readonly Dictionary<string, string> Received = new Dictionary<string, string>();
 
         readonly object _lock = new object();
         readonly Dictionary<string, string> _nicks = new Dictionary<string, string>();
@@ -83,6 +85,8 @@ namespace Servers
         protected override string Handle(string path, string body, ref int status)
         {
             string key = Uri.UnescapeDataString(path).Trim('/');
+            lock (_lock)
+                Received[key] = body;
             if (key.EndsWith(".json", StringComparison.OrdinalIgnoreCase))
                 key = key.Substring(0, key.Length - 5);
             // A ServerUrl with a path of its own: drop leading segments until a packet matches.

@@ -60,6 +60,7 @@ public class Ball : BaseMonoObject
 		if (Physics.SphereCast(new Ray(transform.position, transform.up), ballRadius, out BlickRaycast._castHit, dist, layer)) 
 		{
 			// 물체에 부딪힌 경우
+			RaycastHit hit = BlickRaycast._castHit;
 			Collider brickCol = BlickRaycast._castHit.collider;
 			Vector3 moveDir = Vector3.Reflect(transform.up, BlickRaycast._castHit.normal);
 			moveDir.z = 0f;
@@ -127,9 +128,8 @@ public class Ball : BaseMonoObject
 					break;
 			}
 
-			transform.position = BlickRaycast._castHit.point +
-			                     BlickRaycast._castHit.normal * ballRadius;
-			dist -= BlickRaycast._castHit.distance;
+			transform.position = hit.point + hit.normal * ballRadius;
+			dist -= hit.distance;
 			if (1f < dist)
 			{
 				return Move(dist, layer);
@@ -269,14 +269,14 @@ public class Ball : BaseMonoObject
 	}
 	public void OnSprite(bool act)
 	{
-		UISprite uiSprite = GetComponentInChildren<UISprite>();
+		UISprite uiSprite = GetComponentInChildren<UISprite>(true);
 		uiSprite.enabled = act;
 		uiSprite.spriteName = Singleton<XmlManager>.Instance.GetXml("PickAxeUprade", string.Empty).GetString(MonoSingleton<GameInfo>.Instance.BallLevel, "Sprite");
 	}
 	public void OnAct(bool act)
 	{
 		enabled = act;
-		TweenRotation twRot = GetComponentInChildren<TweenRotation>();
+		TweenRotation twRot = GetComponentInChildren<TweenRotation>(true);
 		twRot.enabled = act;
 		if (act == true)
 		{

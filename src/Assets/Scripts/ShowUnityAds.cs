@@ -14,24 +14,14 @@ public class ShowUnityAds : BaseInstance<ShowUnityAds>
         GameObject go = new GameObject("ShowUnityAds");
         go.transform.position = pos;
         ShowUnityAds ads = go.AddComponent<ShowUnityAds>();
-        ads.Show();
-        return ads;
-    }
-
-    void Show()
-    {
         if (!AdsMgr.Inst.IsReadyVedioAds())
         {
-            OnClose();
-            return;
+            ads.OnClose();
+            return ads;
         }
-        TimeScaling.Pause(this);
-        AdsMgr.Inst.ShowVideo(OnVideoEnd);
-    }
-
-    void OnVideoEnd(bool complete)
-    {
-        OnClose();
+        TimeScaling.Pause(ads);
+        AdsMgr.Inst.ShowVideo(complete => ads.OnClose());
+        return ads;
     }
 
     public void OnClose()

@@ -54,8 +54,6 @@ namespace UnityEngine
             }
         }
 
-        public static string PendingScene { get { return s_pendingScene; } }
-
         public static void RequestLoadScene(string name) { s_pendingScene = name; }
 
         // ---- registry ----

@@ -25,12 +25,12 @@ public class StepPlayEnter : Step
 
 	protected void ContinueGame()
 	{
+		BaseInstance<StageManager>.Instance._goPlayObjects.SetActive(true);
 		PlaySaveData playSaveData = BaseInstance<PlaySaveLoad>.Instance.Load();
 		if (playSaveData != null)
 		{
 			BaseInstance<PlaySaveLoad>.Instance.Load(playSaveData);
 		}
-		BaseInstance<StageManager>.Instance._goPlayObjects.SetActive(true);
 		BaseInstance<StepManager>.Instance.OnNextStep("StepUserInput");
 	}
 

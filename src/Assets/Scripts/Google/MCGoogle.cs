@@ -148,7 +148,11 @@ public class MCGoogle : MonoSingleton<MCGoogle>
                 break;
 
             case "multi exit":
-                info.GamePlayType = eGamePlayType.Single;
+                // 방을 나가고, 게임에 들어갔으면 로비로
+                LeaveRoom();
+                StepManager steps = BaseInstance<StepManager>.Instance;
+                if (steps != null && steps.GetCurrStep() != steps._startStep)
+                    BaseInstance<StageManager>.Instance.Reset();
                 break;
         }
     }

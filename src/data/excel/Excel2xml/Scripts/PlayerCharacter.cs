@@ -44,7 +44,7 @@ public class PlayerCharacter : BaseInstance<PlayerCharacter>
 				Help.SetParent( obj.transform, transform, Help.eSetAttachType.RESTORE );
 				
 				// 잠시 움직임을 없앰 돌고 돌고 돌고 !
-				TalkToOneself talk = obj.GetComponentInChildren<TalkToOneself>();
+				TalkToOneself talk = obj.GetComponentInChildren<TalkToOneself>( true );
 				talk.Stop();
 				
 				return;

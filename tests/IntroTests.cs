@@ -1,0 +1,105 @@
+using System.IO;
+using Minebreaker.Host;
+using Servers;
+using UnityEngine;
+using Xunit;
+
+// The intro run as a player would, through the host's Game: version check, consent, sign-in, patch, account, lobby.
+public class IntroTests
+{
+    // Destroying the WindowManager marks the application as quitting (its OnDestroy), which later starts undo.
+    static void Reset()
+    {
+        EngineLoop.Reset();
+        MonoInstanceObject.ApplicationIsQuitting = false;
+    }
+
+    static StringWriter Boot(string data, out Game game)
+    {
+        Reset();
+        Application.persistentDataPath = data;
+        var output = new StringWriter();
+        game = new Game(output);
+        game.Start(Scenes.Intro);
+        return output;
+    }
+
+    static string Run(Game game, StringWriter output, params string[] commands)
+    {
+        output.GetStringBuilder().Clear();
+        foreach (string command in commands)
+            game.Command(command);
+        return output.ToString();
+    }
+
+    [Fact]
+    public void Boot_WalksToTheLobby_AndASecondStartSkipsConsentAndAccount()
+    {
+        string data = Directory.CreateTempSubdirectory("minebreaker-intro-").FullName;
+        try
+        {
+            Game game;
+            StringWriter output = Boot(data, out game);
+            string screen = "";
+            for (int frame = 0; frame < 30 && !screen.Contains("StepIntroPolicy"); ++frame)
+                screen += Run(game, output, "wait 0.034", "show");
+            Assert.Contains("step: StepIntroPatch", screen);
+            Assert.Contains("label ProcessStatus: Downloading", screen);
+
+            screen = Run(game, output, "wait 1", "toggle Terms", "show");
+            Assert.Contains("window Popup_policy", screen);
+            Assert.Contains("button OK (disabled)", screen);
+            screen = Run(game, output, "toggle Privacy", "show", "click OK", "wait 0.5", "show");
+            Assert.Contains("button OK \"I agree\"", screen);
+            Assert.Contains("step: StepIntroGoogle", screen);
+            Assert.True(File.Exists(Path.Combine(data, "Data", "prefab")));
+
+            screen = Run(game, output, "click GoogleLogin", "wait 1", "show", "click Create", "wait 0.5", "click OK",
+                "type Nick a!b", "click Create", "wait 0.5", "click OK");
+            Assert.Contains("window Popup_account", screen);
+            Assert.Contains("[msgbox] " + SlXmlMgr.Instance.GetUIText(1001030), screen);
+            Assert.Contains("[msgbox] " + SlXmlMgr.Instance.GetUIText(1001036), screen);
+
+            screen = Run(game, output, "type Nick Miner1", "click JP", "click Create", "wait 2", "show");
+            Assert.Contains("[scene] PlayScenes", screen);
+            Assert.Contains("step: StepTitle", screen);
+            Assert.Contains("window Popup_Lobby", screen);
+            Assert.Contains("button Start \"START\"", screen);
+            Assert.Equal("Miner1", MonoSingleton<GameInfo>.Instance.gameData._nick);
+            Assert.Equal((int)eNation.JP, MonoSingleton<GameInfo>.Instance.gameData._nation);
+
+            output = Boot(data, out game);
+            screen = Run(game, output, "wait 1", "click GoogleLogin", "wait 2", "show");
+            Assert.DoesNotContain("Popup_policy", screen);
+            Assert.DoesNotContain("Popup_account", screen);
+            Assert.Contains("window Popup_Lobby", screen);
+        }
+        finally
+        {
+            Reset();
+            Application.persistentDataPath = null;
+        }
+    }
+
+    [Fact]
+    public void NewerServerVersion_AsksToUpdate_OkOpensTheUpdateUrlAndQuits()
+    {
+        string data = Directory.CreateTempSubdirectory("minebreaker-intro-").FullName;
+        try
+        {
+            Game game;
+            StringWriter output = Boot(data, out game);
+            Services.GameServer.Version = GameServer.DefaultVersion + 1;
+            string screen = Run(game, output, "wait 0.5", "click OK", "wait 0.1");
+            Assert.Contains("[msgbox] " + SlXmlMgr.Instance.GetUIText(1001016), screen);
+            Assert.Contains("[url] " + Singleton<NetConfig>.Instance.ApkUpdateUrl, screen);
+            Assert.True(game.Quit);
+        }
+        finally
+        {
+            Services.GameServer.Version = GameServer.DefaultVersion;
+            Reset();
+            Application.persistentDataPath = null;
+        }
+    }
+}

@@ -1,0 +1,92 @@
+using System.IO;
+using GooglePlayGames;
+using Minebreaker.Host;
+using UnityEngine;
+using Xunit;
+
+// Multiplayer quick game through the host's Game: the other player speaks with `peer <json>`.
+public class MultiTests
+{
+    // From the lobby (consent given, account made, tutorial seen), QUICK MATCH pressed.
+    static Game QuickMatch(out StringWriter output)
+    {
+        EngineLoop.Reset();
+        MonoInstanceObject.ApplicationIsQuitting = false;
+        Application.persistentDataPath = Directory.CreateTempSubdirectory("minebreaker-multi-").FullName;
+        PlayerPrefs.SetString("policy", "1");
+        PlayerPrefs.SetString("tutorial", "true");
+        PlayerPrefs.SetString("GameSave", "{\"_nick\":\"Miner1\"}");
+        output = new StringWriter();
+        var game = new Game(output);
+        game.Start(Scenes.Intro);
+        Run(game, output, "wait 1", "click GoogleLogin", "wait 2", "click QuickMatch", "wait 1");
+        return game;
+    }
+
+    static string Run(Game game, StringWriter output, params string[] commands)
+    {
+        output.GetStringBuilder().Clear();
+        foreach (string command in commands)
+            game.Command(command);
+        return output.ToString();
+    }
+
+    static string Step()
+    {
+        return BaseInstance<StepManager>.Instance.GetCurrStep().name;
+    }
+
+    [Fact]
+    public void QuickGame_SendsReady_WaitsForThePeer_ThenPlaysOnTheSixtySecondTimer()
+    {
+        Game game = QuickMatch(out StringWriter output);
+        Assert.Equal("StepMultiPlayEnter", Step());
+        Assert.Equal(eGamePlayType.MultiScore, MonoSingleton<GameInfo>.Instance.GamePlayType);
+        Assert.Contains("{\"_msgName\":\"ready\",\"_packet\":0,\"_strJson\":\"\"}", PlayGamesPlatform.Instance.RealTime.Sent);
+        Run(game, output, "wait 3");
+        Assert.Equal("StepMultiPlayEnter", Step());
+
+        string screen = Run(game, output, "peer {\"_msgName\":\"ready\"}", "wait 1", "show");
+        Assert.Contains("step: StepUserInput", screen);
+        Assert.Contains("LabelMultiTimer=59", screen);
+        Assert.Contains("LabelMultiTimer=39", Run(game, output, "wait 20", "show"));
+        MonoSingleton<MCGoogle>.Instance.LeaveRoom();
+    }
+
+    [Theory]
+    [InlineData(5, "You win! 7 : 5")]
+    [InlineData(9, "You lose... 7 : 9")]
+    [InlineData(7, "Draw!")]
+    public void TimeUp_SendsGameEnd_WaitsForTheOther_ThenTellsTheResult_AndClosingLeavesTheRoom(int other, string result)
+    {
+        Game game = QuickMatch(out StringWriter output);
+        Run(game, output, "peer {\"_msgName\":\"ready\"}", "wait 1");
+        MonoSingleton<GameInfo>.Instance.PlayScore = 7;
+        Run(game, output, "wait 62");
+        Assert.Contains("{\"_msgName\":\"game end\",\"_packet\":1,\"_strJson\":\"7\"}", PlayGamesPlatform.Instance.RealTime.Sent);
+        Assert.Equal("StepWaitOtherUserEnd", Step());
+
+        string shown = Run(game, output, "peer {\"_msgName\":\"game end\",\"_packet\":1,\"_strJson\":\"" + other + "\"}", "wait 1");
+        Assert.Contains("[msgbox] " + result, shown);
+        Assert.Equal("StepStageEnd", Step());
+
+        string lobby = Run(game, output, "click OK", "click OK", "wait 1", "show");
+        Assert.Contains("window Popup_Lobby", lobby);
+        Assert.False(MonoSingleton<GameInfo>.Instance.IsMulti);
+        Assert.False(PlayGamesPlatform.Peer("{\"_msgName\":\"ready\"}"));
+    }
+
+    [Fact]
+    public void MultiExit_DuringSetup_GoesBackToTheLobby()
+    {
+        Game game = QuickMatch(out StringWriter output);
+        Assert.Equal("StepMultiPlayEnter", Step());
+
+        string screen = Run(game, output, "peer {\"_msgName\":\"multi exit\"}", "show", "wait 1", "show");
+        System.IO.File.WriteAllText("/tmp/mexit.txt", screen);
+        Assert.Equal("StepTitle", Step());
+        Assert.Contains("window Popup_Lobby", screen);
+        Assert.False(MonoSingleton<GameInfo>.Instance.IsMulti);
+        Assert.False(PlayGamesPlatform.Peer("{\"_msgName\":\"ready\"}"));
+    }
+}

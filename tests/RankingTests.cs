@@ -1,0 +1,128 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Reflection;
+using GooglePlayGames;
+using Minebreaker.Host;
+using Servers;
+using UnityEngine;
+using Xunit;
+
+// J40 (high scores, ranking popup) and J41 (Google leaderboard, achievements), run as the host runs the game:
+// a fresh data folder, the intro to the lobby, games ended through the game's own StepStageEnd.
+public class RankingTests : IDisposable
+{
+    readonly StringWriter _output = new StringWriter();
+    readonly HighScoreServer _scores;
+    readonly string _rankUrl;
+    Game _game;
+
+    public RankingTests()
+    {
+        EngineLoop.Reset();
+        MonoInstanceObject.ApplicationIsQuitting = false;
+        Application.persistentDataPath = Directory.CreateTempSubdirectory("minebreaker-rank-").FullName;
+        typeof(PlayGamesPlatform).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        _scores = new HighScoreServer(Application.persistentDataPath);
+        _scores.Start(0);
+        _rankUrl = _scores.BaseUrl + "lb/";
+    }
+
+    public void Dispose()
+    {
+        _scores.Stop();
+        EngineLoop.Reset();
+        MonoInstanceObject.ApplicationIsQuitting = false;
+        Application.persistentDataPath = null;
+    }
+
+    // The player's way in: consent, Google sign-in, account "Miner" of nation US (1); then the ranking setting
+    // points at this test's high-score server.
+    void ToLobby()
+    {
+        _game = new Game(_output);
+        _game.Start(Scenes.Intro);
+        Run("wait 3", "toggle Terms", "toggle Privacy", "click OK", "wait 3", "click GoogleLogin", "wait 5", "type Nick Miner", "click US", "click Create", "wait 5");
+        Assert.True(UnityEngine.Object.FindObjectOfType<Popup_Lobby>() != null, _output.ToString() + Minebreaker.Host.Screen.Show());
+        Singleton<XmlManager>.Instance.GetXml("StringData").SetData("RankWebUrl", Static._data, _rankUrl);
+    }
+
+    void Run(params string[] commands)
+    {
+        foreach (string command in commands)
+            _game.Command(command);
+    }
+
+    // A game ends at this level and score: the step machine enters StepStageEnd; the result's OK leads back to the lobby.
+    void EndGame(int level, long score)
+    {
+        MonoSingleton<GameInfo>.Instance.StageLevel = level;
+        MonoSingleton<GameInfo>.Instance.PlayScore = score;
+        BaseInstance<StepManager>.Instance.OnNextStep("StepStageEnd");
+        Run("wait 1", "click OK", "wait 1");
+        Assert.True(UnityEngine.Object.FindObjectOfType<Popup_Lobby>() != null, _output.ToString());
+    }
+
+    void AddScore(string nameScoreNation)
+    {
+        _ = new HttpClient().GetStringAsync(_rankUrl + "code/add/" + nameScoreNation).Result;
+    }
+
+    static string Row(UiRankSlot slot)
+    {
+        return slot._uiLabelRank.text + " " + slot._uiLabelNick.text + " " + slot._uiLabelScore.text + " " + slot._uiSpriteNation.spriteName;
+    }
+
+    [Fact]
+    public void J40_RankingFromTheLobby_ListsBestFirst_WithTheOwnBestOnce()
+    {
+        ToLobby();
+        AddScore("g2_Ann/5000/2");   // other players' scores
+        AddScore("g3_Bob/2000/0");
+
+        EndGame(4, 1200);
+        EndGame(6, 3400);
+        EndGame(2, 900);
+        Run("click Rank", "wait 1");
+
+        HighScore popup = UnityEngine.Object.FindObjectOfType<HighScore>();
+        string[] rows = popup._uiGrid.GetComponentsInChildren<UiRankSlot>().Select(Row).ToArray();
+        string own = "2 Miner " + 3400.ToString("N0") + " ui_icon_nation_us";
+        Assert.Equal(new[] { "1 Ann " + 5000.ToString("N0") + " ui_icon_nation_jp", own, "3 Bob " + 2000.ToString("N0") + " ui_icon_nation_kr" }, rows);
+        Assert.Equal(own, Row(popup._myRank));
+        Assert.Contains("sprite Medal: ui_icon_ranking_gold", Minebreaker.Host.Screen.Show());
+    }
+
+    [Fact]
+    public void J40_ServiceDown_ThePopupIsEmpty_AndTheGameGoesOn()
+    {
+        ToLobby();
+        _scores.Stop();
+
+        EndGame(3, 700);
+        Run("click Rank", "wait 1");
+
+        HighScore popup = UnityEngine.Object.FindObjectOfType<HighScore>();
+        Assert.Empty(popup._uiGrid.GetComponentsInChildren<UiRankSlot>());
+        Assert.Equal("", popup._myRank._uiLabelNick.text);
+        Run("click Close", "wait 1");
+        Assert.Null(UnityEngine.Object.FindObjectOfType<HighScore>());
+        EndGame(5, 800);
+        Assert.Equal(800, MonoSingleton<GameInfo>.Instance.BestScore);
+        Assert.DoesNotContain("[msgbox]", _output.ToString());
+    }
+
+    [Fact]
+    public void J41_LeaderboardKeepsTheBestLevel_AchievementsReachedAreReported()
+    {
+        ToLobby();
+        EndGame(12, 500);
+        EndGame(7, 10500);
+        Run("click Option", "wait 1", "click Leaderboards", "click Achievements");
+
+        string output = _output.ToString();
+        Assert.Contains("[google] leaderboards: leaderboard_best_level: 12\n", output.Replace("\r", ""));
+        Assert.Contains("[google] achievements: achievement_level_10: 100%, achievement_score_10000: 100%\n", output.Replace("\r", ""));
+    }
+}
