@@ -7,7 +7,8 @@ using Xunit;
 // reward video with its cooldown (J31) and the Ads brick's video (J42). Each test closes the videos it opens.
 public class AdsTests
 {
-    // From a fresh data folder to the lobby (consent given, account made, tutorial seen).
+    // From a fresh data folder to the lobby (consent given, account made, tutorial seen); a nick of its own
+    // keeps these scores apart from the other tests' on the shared high-score service.
     static Game Lobby(out StringWriter output)
     {
         EngineLoop.Reset();
@@ -15,7 +16,7 @@ public class AdsTests
         Application.persistentDataPath = Directory.CreateTempSubdirectory("minebreaker-ads-").FullName;
         PlayerPrefs.SetString("policy", "1");
         PlayerPrefs.SetString("tutorial", "true");
-        PlayerPrefs.SetString("GameSave", "{\"_nick\":\"Miner1\"}");
+        PlayerPrefs.SetString("GameSave", "{\"_nick\":\"AdsMiner\"}");
         AdService.HideBanner();
         output = new StringWriter();
         var game = new Game(output);
@@ -123,12 +124,14 @@ public class AdsTests
     }
 
     [Fact]
-    public void J42_TheBannerOnTheLobbyNotInPlay_AndTheAdsBricksVideoAtTheBrickClosedByTheResult()
+    public void J42_TheBannerOnTheLobbyAndPauseNotInPlay_AndTheAdsBricksVideoAtTheBrickClosedByTheResult()
     {
         StringWriter output;
         Game game = Lobby(out output);
         Assert.Contains("banner: shown", Run(game, output, "show"));
         Assert.Contains("banner: hidden", Run(game, output, "click Start", "wait 1", "show"));
+        Assert.Contains("banner: shown", Run(game, output, "click Pause", "wait 0.5", "show"));
+        Assert.Contains("banner: hidden", Run(game, output, "click Resume", "wait 0.5", "show"));
 
         BaseInstance<StageObjectManager>.Instance.Reset();
         FieldObject brick = Place("brick_ads", 3, 3, 1f);

@@ -82,8 +82,7 @@ public class MultiTests
         Game game = QuickMatch(out StringWriter output);
         Assert.Equal("StepMultiPlayEnter", Step());
 
-        string screen = Run(game, output, "peer {\"_msgName\":\"multi exit\"}", "show", "wait 1", "show");
-        System.IO.File.WriteAllText("/tmp/mexit.txt", screen);
+        string screen = Run(game, output, "peer {\"_msgName\":\"multi exit\"}", "wait 1", "show");
         Assert.Equal("StepTitle", Step());
         Assert.Contains("window Popup_Lobby", screen);
         Assert.False(MonoSingleton<GameInfo>.Instance.IsMulti);

@@ -379,6 +379,7 @@ public class PlayTests
     {
         StringWriter output;
         Game game = Begin(9, out output);
+        MonoSingleton<GameInfo>.Instance.gameData._nick = "Continue1"; // a name no other test ranks
         ClearField();
         Place("brick", 0, 8, 100f);
         Place("brick", 3, 3, 1f);
@@ -396,7 +397,7 @@ public class PlayTests
         Assert.Equal(2, Info.BestLevel);
         Assert.Equal(1, Info.BestScore);
         Assert.Contains("\"_bestLevel\":2", PlayerPrefs.GetString("GameSave"));
-        string ranked = MonoSingleton<MCGoogle>.Instance.GoogleID() + "_Miner1";
+        string ranked = MonoSingleton<MCGoogle>.Instance.GoogleID() + "_Continue1";
         using (var http = new System.Net.Http.HttpClient())
             Assert.StartsWith(ranked + "|1|", http.GetStringAsync("http://127.0.0.1:" + Services.HighScorePort + "/minebreaker/pipe-get/" + ranked).Result);
 
