@@ -16,6 +16,7 @@ public class RankingTests : IDisposable
     readonly StringWriter _output = new StringWriter();
     readonly HighScoreServer _scores;
     readonly string _rankUrl;
+    string _sharedRankUrl;
     Game _game;
 
     public RankingTests()
@@ -32,6 +33,8 @@ public class RankingTests : IDisposable
     public void Dispose()
     {
         _scores.Stop();
+        if (_sharedRankUrl != null)
+            Singleton<XmlManager>.Instance.GetXml("StringData").SetData("RankWebUrl", Static._data, _sharedRankUrl);
         EngineLoop.Reset();
         MonoInstanceObject.ApplicationIsQuitting = false;
         Application.persistentDataPath = null;
@@ -45,6 +48,7 @@ public class RankingTests : IDisposable
         _game.Start(Scenes.Intro);
         Run("wait 3", "toggle Terms", "toggle Privacy", "click OK", "wait 3", "click GoogleLogin", "wait 5", "type Nick Miner", "click US", "click Create", "wait 5");
         Assert.True(UnityEngine.Object.FindObjectOfType<Popup_Lobby>() != null, _output.ToString() + Minebreaker.Host.Screen.Show());
+        _sharedRankUrl = Singleton<XmlManager>.Instance.GetXml("StringData").GetString("RankWebUrl", Static._data);
         Singleton<XmlManager>.Instance.GetXml("StringData").SetData("RankWebUrl", Static._data, _rankUrl);
     }
 

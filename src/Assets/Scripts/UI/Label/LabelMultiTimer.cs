@@ -17,7 +17,6 @@ public class LabelMultiTimer : BaseMonoObject
             if (MonoSingleton<GameInfo>.Instance.MultiGameTime <= 0.0f)
             {
                 BaseInstance<StageManager>.Instance.MultiGameEnd();
-                base.enabled = false;
             }
         }
 
