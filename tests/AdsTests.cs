@@ -2,6 +2,7 @@ using System.IO;
 using Minebreaker.Host;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // The ads run as a player would, through the host's Game: the banner, the continue video (J30), the result's
 // reward video with its cooldown (J31) and the Ads brick's video (J42). Each test closes the videos it opens.
@@ -11,32 +12,10 @@ public class AdsTests
     // keeps these scores apart from the other tests' on the shared high-score service.
     static Game Lobby(out StringWriter output)
     {
-        EngineLoop.Reset();
-        MonoInstanceObject.ApplicationIsQuitting = false;
-        Application.persistentDataPath = Directory.CreateTempSubdirectory("minebreaker-ads-").FullName;
-        PlayerPrefs.SetString("policy", "1");
-        PlayerPrefs.SetString("tutorial", "true");
-        PlayerPrefs.SetString("GameSave", "{\"_nick\":\"AdsMiner\"}");
         AdService.HideBanner();
-        output = new StringWriter();
-        var game = new Game(output);
-        game.Start(Scenes.Intro);
-        Run(game, output, "wait 1", "click GoogleLogin", "wait 2");
+        Game game = TestGame.Lobby("ads", out output, "AdsMiner");
         Random.InitState(9);
         return game;
-    }
-
-    static string Run(Game game, StringWriter output, params string[] commands)
-    {
-        output.GetStringBuilder().Clear();
-        foreach (string command in commands)
-            game.Command(command);
-        return output.ToString();
-    }
-
-    static string Step()
-    {
-        return BaseInstance<StepManager>.Instance.GetCurrStep().name;
     }
 
     static FieldObject Place(string name, int col, int row, float hp)

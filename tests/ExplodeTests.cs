@@ -4,6 +4,7 @@ using System.Linq;
 using Minebreaker.Host;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // The Explode manager of single play (its hunter and monsters) and the player character, run through the host's
 // Game from the lobby's Start into the first turn, as a player would.
@@ -11,20 +12,12 @@ public class ExplodeTests
 {
     static Game Begin()
     {
-        EngineLoop.Reset();
-        MonoInstanceObject.ApplicationIsQuitting = false;
-        Application.persistentDataPath = Directory.CreateTempSubdirectory("minebreaker-explode-").FullName;
-        PlayerPrefs.SetString("policy", "1");
-        PlayerPrefs.SetString("tutorial", "true");
-        PlayerPrefs.SetString("GameSave", "{\"_nick\":\"Miner1\"}");
-        var game = new Game(new StringWriter());
-        game.Start(Scenes.Intro);
-        foreach (string command in new[] { "wait 1", "click GoogleLogin", "wait 2" })
-            game.Command(command);
+        StringWriter output;
+        Game game = TestGame.Lobby("explode", out output);
         Random.InitState(13);
         game.Command("click Start");
         game.Command("wait 2");
-        Assert.Equal("StepUserInput", BaseInstance<StepManager>.Instance.GetCurrStep().name);
+        Assert.Equal("StepUserInput", Step());
         return game;
     }
 

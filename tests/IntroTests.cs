@@ -1,35 +1,18 @@
 using System.IO;
 using Minebreaker.Host;
 using Servers;
-using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // The intro run as a player would, through the host's Game: version check, consent, sign-in, patch, account, lobby.
 public class IntroTests
 {
-    // Destroying the WindowManager marks the application as quitting (its OnDestroy), which later starts undo.
-    static void Reset()
-    {
-        EngineLoop.Reset();
-        MonoInstanceObject.ApplicationIsQuitting = false;
-    }
-
     static StringWriter Boot(string data, out Game game)
     {
-        Reset();
-        Application.persistentDataPath = data;
+        TestGame.Reset(data);
         var output = new StringWriter();
-        game = new Game(output);
-        game.Start(Scenes.Intro);
+        game = TestGame.Open(output);
         return output;
-    }
-
-    static string Run(Game game, StringWriter output, params string[] commands)
-    {
-        output.GetStringBuilder().Clear();
-        foreach (string command in commands)
-            game.Command(command);
-        return output.ToString();
     }
 
     [Fact]
@@ -76,8 +59,7 @@ public class IntroTests
         }
         finally
         {
-            Reset();
-            Application.persistentDataPath = null;
+            Reset(null);
         }
     }
 
@@ -98,8 +80,7 @@ public class IntroTests
         finally
         {
             Services.GameServer.Version = GameServer.DefaultVersion;
-            Reset();
-            Application.persistentDataPath = null;
+            Reset(null);
         }
     }
 }

@@ -1,8 +1,8 @@
 using System.IO;
 using GooglePlayGames;
 using Minebreaker.Host;
-using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // Multiplayer quick game through the host's Game: the other player speaks with `peer <json>`.
 public class MultiTests
@@ -10,30 +10,9 @@ public class MultiTests
     // From the lobby (consent given, account made, tutorial seen), QUICK MATCH pressed.
     static Game QuickMatch(out StringWriter output)
     {
-        EngineLoop.Reset();
-        MonoInstanceObject.ApplicationIsQuitting = false;
-        Application.persistentDataPath = Directory.CreateTempSubdirectory("minebreaker-multi-").FullName;
-        PlayerPrefs.SetString("policy", "1");
-        PlayerPrefs.SetString("tutorial", "true");
-        PlayerPrefs.SetString("GameSave", "{\"_nick\":\"Miner1\"}");
-        output = new StringWriter();
-        var game = new Game(output);
-        game.Start(Scenes.Intro);
-        Run(game, output, "wait 1", "click GoogleLogin", "wait 2", "click QuickMatch", "wait 1");
+        Game game = TestGame.Lobby("multi", out output);
+        Run(game, output, "click QuickMatch", "wait 1");
         return game;
-    }
-
-    static string Run(Game game, StringWriter output, params string[] commands)
-    {
-        output.GetStringBuilder().Clear();
-        foreach (string command in commands)
-            game.Command(command);
-        return output.ToString();
-    }
-
-    static string Step()
-    {
-        return BaseInstance<StepManager>.Instance.GetCurrStep().name;
     }
 
     [Fact]

@@ -16,9 +16,7 @@ public class NativeTests
     [Fact]
     public void SlAndroidNative_AnswersFromTheDevice_AndHandsItsRequestsToTheActivity()
     {
-        EngineLoop.Reset();
-        MonoInstanceObject.ApplicationIsQuitting = false;
-        Application.persistentDataPath = Directory.CreateTempSubdirectory("minebreaker-native-").FullName;
+        TestGame.Reset(TestGame.NewData("native"));
         AndroidJavaObject.Calls.Clear();
         AndroidJavaObject.Device["pushId"] = "push-7";
         AndroidJavaObject.Device["language"] = "ko";
@@ -60,8 +58,7 @@ public class NativeTests
     [Fact]
     public void EmAndroidActivity_Create_IntroducesItsObjectToTheActivity()
     {
-        EngineLoop.Reset();
-        MonoInstanceObject.ApplicationIsQuitting = false;
+        TestGame.Reset();
         AndroidJavaObject.Calls.Clear();
 
         emAndroidActivity.Create(null);
@@ -72,8 +69,7 @@ public class NativeTests
     [Fact]
     public void EmGoogleStorage_Create_GivesOneInstanceThatOutlivesTheScene()
     {
-        EngineLoop.Reset();
-        MonoInstanceObject.ApplicationIsQuitting = false;
+        TestGame.Reset();
         System.Action<string> builder = EngineLoop.SceneBuilder;
         EngineLoop.SceneBuilder = name => { };
         try
@@ -94,8 +90,7 @@ public class NativeTests
     [Fact]
     public void AdsTestScene_ButtonsShowTheBanner_CountTheWatchedVideo_AndCheckReadiness()
     {
-        EngineLoop.Reset();
-        MonoInstanceObject.ApplicationIsQuitting = false;
+        TestGame.Reset();
         var output = new StringWriter();
         var game = new Game(output);
         Scenes.Build(Scenes.AdsTest);

@@ -4,6 +4,7 @@ using System.Linq;
 using Minebreaker.Host;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // The play loop run as a player would, through the host's Game: start from the lobby, aim, shoot, turns,
 // special bricks, fail, continue, result and back to the lobby. Random is seeded for the rows.
@@ -12,38 +13,11 @@ public class PlayTests
     // From the lobby (consent given, account made, tutorial seen), START pressed: the first turn waits for input.
     static Game Begin(int seed, out StringWriter output, int telescopes = 0)
     {
-        EngineLoop.Reset();
-        MonoInstanceObject.ApplicationIsQuitting = false;
-        Application.persistentDataPath = Directory.CreateTempSubdirectory("minebreaker-play-").FullName;
-        PlayerPrefs.SetString("policy", "1");
-        PlayerPrefs.SetString("tutorial", "true");
-        PlayerPrefs.SetString("GameSave", "{\"_nick\":\"Miner1\"}");
-        output = new StringWriter();
-        var game = new Game(output);
-        game.Start(Scenes.Intro);
-        Run(game, output, "wait 1", "click GoogleLogin", "wait 2");
+        Game game = TestGame.Lobby("play", out output);
         MonoSingleton<ItemManager>.Instance.SetItem(eItem.telescope, telescopes, false);
         Random.InitState(seed);
         Run(game, output, "click Start", "wait 1");
         return game;
-    }
-
-    static string Run(Game game, StringWriter output, params string[] commands)
-    {
-        output.GetStringBuilder().Clear();
-        foreach (string command in commands)
-            game.Command(command);
-        return output.ToString();
-    }
-
-    static string Step()
-    {
-        return BaseInstance<StepManager>.Instance.GetCurrStep().name;
-    }
-
-    static GameInfo Info
-    {
-        get { return MonoSingleton<GameInfo>.Instance; }
     }
 
     // The finger on the launch line, dragged up to (x, y) and released there: the shot goes from (0, -330) to (x, y).

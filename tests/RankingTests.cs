@@ -21,9 +21,7 @@ public class RankingTests : IDisposable
 
     public RankingTests()
     {
-        EngineLoop.Reset();
-        MonoInstanceObject.ApplicationIsQuitting = false;
-        Application.persistentDataPath = Directory.CreateTempSubdirectory("minebreaker-rank-").FullName;
+        TestGame.Reset(TestGame.NewData("rank"));
         typeof(PlayGamesPlatform).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         _scores = new HighScoreServer(Application.persistentDataPath);
         _scores.Start(0);
@@ -35,9 +33,7 @@ public class RankingTests : IDisposable
         _scores.Stop();
         if (_sharedRankUrl != null)
             Singleton<XmlManager>.Instance.GetXml("StringData").SetData("RankWebUrl", Static._data, _sharedRankUrl);
-        EngineLoop.Reset();
-        MonoInstanceObject.ApplicationIsQuitting = false;
-        Application.persistentDataPath = null;
+        TestGame.Reset(null);
     }
 
     // The player's way in: consent, Google sign-in, account "Miner" of nation US (1); then the ranking setting

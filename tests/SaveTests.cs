@@ -4,6 +4,7 @@ using System.Linq;
 using Minebreaker.Host;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // Saving, run as a player would through the host's Game: the game data kept across restarts (PlayerPrefs, else the
 // Firebase replacement's file) and the game in progress offered again on the next start. A "restart" is a new Game
@@ -13,50 +14,34 @@ public class SaveTests
     // A fresh data folder with consent given, an account made and the tutorial seen.
     static string NewData()
     {
-        string data = Directory.CreateTempSubdirectory("minebreaker-save-").FullName;
+        string data = TestGame.NewData("save");
         Application.persistentDataPath = data;
-        PlayerPrefs.SetString("policy", "True");
-        PlayerPrefs.SetString("tutorial", "true");
-        PlayerPrefs.SetString("GameSave", "{\"_nick\":\"Miner1\"}");
+        TestGame.Presets();
         return data;
     }
 
     // A start of the program on the data folder, walked to the lobby.
     static Game Start(string data, out StringWriter output)
     {
-        EngineLoop.Reset();
-        MonoInstanceObject.ApplicationIsQuitting = false;
-        Application.persistentDataPath = data;
+        TestGame.Reset(data);
         output = new StringWriter();
-        var game = new Game(output);
-        game.Start(Scenes.Intro);
+        Game game = TestGame.Open(output);
         Assert.Contains("window Popup_Lobby", Run(game, output, "wait 1", "click GoogleLogin", "wait 2", "show"));
+        return game;
+    }
+
+    // A start on the data folder with Random seeded, START pressed.
+    static Game StartPlaying(string data, int seed, out StringWriter output)
+    {
+        Game game = Start(data, out output);
+        Random.InitState(seed);
+        Run(game, output, "click Start", "wait 1");
         return game;
     }
 
     static void End()
     {
-        EngineLoop.Reset();
-        MonoInstanceObject.ApplicationIsQuitting = false;
-        Application.persistentDataPath = null;
-    }
-
-    static string Run(Game game, StringWriter output, params string[] commands)
-    {
-        output.GetStringBuilder().Clear();
-        foreach (string command in commands)
-            game.Command(command);
-        return output.ToString();
-    }
-
-    static string Step()
-    {
-        return BaseInstance<StepManager>.Instance.GetCurrStep().name;
-    }
-
-    static GameInfo Info
-    {
-        get { return MonoSingleton<GameInfo>.Instance; }
+        TestGame.Reset(null);
     }
 
     // One shot straight up, then the game runs until the next turn waits for input (or the bricks reached the bottom).
@@ -93,9 +78,7 @@ public class SaveTests
         try
         {
             StringWriter output;
-            Game game = Start(data, out output);
-            Random.InitState(1);
-            Run(game, output, "click Start", "wait 1");
+            Game game = StartPlaying(data, 1, out output);
             PlayToTheResult(game, output);
             int coins = MonoSingleton<ItemManager>.Instance.ItemCount(eItem.coin);
             // The free reward (a video watched to the end) gives cash and starts the reward's cool-down.
@@ -135,9 +118,7 @@ public class SaveTests
     static Game QuitInLevel3AndStartAgain(out List<string> field, out long score, out int balls, out StringWriter output)
     {
         string data = NewData();
-        Game game = Start(data, out output);
-        Random.InitState(3);
-        Run(game, output, "click Start", "wait 1");
+        Game game = StartPlaying(data, 3, out output);
         Turn(game, output);
         Turn(game, output);
         Assert.Equal(3, Info.StageLevel);
@@ -205,9 +186,7 @@ public class SaveTests
         try
         {
             StringWriter output;
-            Game game = Start(data, out output);
-            Random.InitState(5);
-            Run(game, output, "click Start", "wait 1");
+            Game game = StartPlaying(data, 5, out output);
             PlayToTheResult(game, output);
             Run(game, output, "click OK", "wait 2");
 

@@ -8,8 +8,7 @@ public class ServicesTests
     // Signed in as the intro leaves it: Google signed in, the Firebase state Success, the database started.
     private static emFirebaseDatabase SignedInDatabase()
     {
-        EngineLoop.Reset();
-        MonoInstanceObject.ApplicationIsQuitting = false;
+        TestGame.Reset();
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "minebreaker-firebase-" + Guid.NewGuid().ToString("N"));
         MonoSingleton<MCGoogle>.Instance.SingIn((success, msg) => { });
         MonoSingleton<GameAuth>.Instance.AuthComplete(GameAuth.eAuth.Firebase, GameAuth.eAuthState.Success);

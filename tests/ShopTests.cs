@@ -4,37 +4,22 @@ using System.Text.RegularExpressions;
 using Minebreaker.Host;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // The shop, items, in-app purchases, buffs and the ball upgrade, run as a player would through the host's Game.
 public class ShopTests
 {
-    static void Reset()
-    {
-        EngineLoop.Reset();
-        MonoInstanceObject.ApplicationIsQuitting = false;
-    }
-
     // Starts the game on this data folder and walks to the lobby (the first start makes the account).
     static Game ToLobby(string data, StringWriter output, bool first)
     {
-        Reset();
-        Application.persistentDataPath = data;
-        var game = new Game(output);
-        game.Start(Scenes.Intro);
+        TestGame.Reset(data);
+        Game game = TestGame.Open(output);
         if (first)
             Run(game, output, "wait 1", "toggle Terms", "toggle Privacy", "click OK", "wait 1", "click GoogleLogin", "wait 1",
                 "type Nick Miner1", "click Create", "wait 2");
         else
-            Run(game, output, "wait 1", "click GoogleLogin", "wait 2");
+            TestGame.SignIn(game, output);
         return game;
-    }
-
-    static string Run(Game game, StringWriter output, params string[] commands)
-    {
-        output.GetStringBuilder().Clear();
-        foreach (string command in commands)
-            game.Command(command);
-        return output.ToString();
     }
 
     static int Count(eItem item)
@@ -42,23 +27,10 @@ public class ShopTests
         return MonoSingleton<ItemManager>.Instance.ItemCount(item);
     }
 
-    static string Msg(int id)
-    {
-        return "[msgbox] " + SlXmlMgr.Instance.GetUIText(id);
-    }
-
     // From the lobby (account made, tutorial seen) with these items, Start pressed: the first turn waits for input.
     static Game Play(int coin, int cash, out StringWriter output, int telescope = 0)
     {
-        Reset();
-        Application.persistentDataPath = Directory.CreateTempSubdirectory("minebreaker-shop-").FullName;
-        PlayerPrefs.SetString("policy", "1");
-        PlayerPrefs.SetString("tutorial", "true");
-        PlayerPrefs.SetString("GameSave", "{\"_nick\":\"Miner1\"}");
-        output = new StringWriter();
-        var game = new Game(output);
-        game.Start(Scenes.Intro);
-        Run(game, output, "wait 1", "click GoogleLogin", "wait 2");
+        Game game = TestGame.Lobby("shop", out output);
         Random.InitState(1);
         MonoSingleton<ItemManager>.Instance.SetItem(eItem.coin, coin);
         MonoSingleton<ItemManager>.Instance.SetItem(eItem.cash, cash);
@@ -68,11 +40,6 @@ public class ShopTests
         return game;
     }
 
-    static string Step()
-    {
-        return BaseInstance<StepManager>.Instance.GetCurrStep().name;
-    }
-
     static void WaitStep(Game game, StringWriter output, string step)
     {
         for (int i = 0; i < 600 && Step() != step; ++i)
@@ -80,15 +47,10 @@ public class ShopTests
         Assert.Equal(step, Step());
     }
 
-    static GameInfo Info
-    {
-        get { return MonoSingleton<GameInfo>.Instance; }
-    }
-
     [Fact]
     public void Shop_OpensOnCash_BuysTelescopesWithCashUpToMax_RefusesWhenShort_AndKeepsThemAfterRestart()
     {
-        string data = Directory.CreateTempSubdirectory("minebreaker-shop-").FullName;
+        string data = TestGame.NewData("shop");
         try
         {
             var output = new StringWriter();
@@ -118,15 +80,14 @@ public class ShopTests
         }
         finally
         {
-            Reset();
-            Application.persistentDataPath = null;
+            Reset(null);
         }
     }
 
     [Fact]
     public void InappGoods_Unpaid_ShowTheFailMessageAndChangeNothing_PaidAddTheCash()
     {
-        string data = Directory.CreateTempSubdirectory("minebreaker-shop-").FullName;
+        string data = TestGame.NewData("shop");
         try
         {
             var output = new StringWriter();
@@ -143,8 +104,7 @@ public class ShopTests
         }
         finally
         {
-            Reset();
-            Application.persistentDataPath = null;
+            Reset(null);
         }
     }
 
@@ -175,8 +135,7 @@ public class ShopTests
         }
         finally
         {
-            Reset();
-            Application.persistentDataPath = null;
+            Reset(null);
         }
     }
 
@@ -236,8 +195,7 @@ public class ShopTests
         }
         finally
         {
-            Reset();
-            Application.persistentDataPath = null;
+            Reset(null);
         }
     }
 
@@ -257,8 +215,7 @@ public class ShopTests
         }
         finally
         {
-            Reset();
-            Application.persistentDataPath = null;
+            Reset(null);
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Linq;
 using Minebreaker.Host;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // The play field's object prefabs, used as the game uses them: the host's Game walked into a first turn,
 // the spawned row cleared, then one brick made by the StageObjectManager from its prefab.
@@ -10,17 +11,10 @@ public class StageObjectTests
 {
     static Game Begin()
     {
-        EngineLoop.Reset();
-        MonoInstanceObject.ApplicationIsQuitting = false;
-        Application.persistentDataPath = Directory.CreateTempSubdirectory("minebreaker-objects-").FullName;
-        PlayerPrefs.SetString("policy", "1");
-        PlayerPrefs.SetString("tutorial", "true");
-        PlayerPrefs.SetString("GameSave", "{\"_nick\":\"Miner1\"}");
-        var game = new Game(new StringWriter());
-        game.Start(Scenes.Intro);
-        foreach (string command in new[] { "wait 1", "click GoogleLogin", "wait 2", "click Start", "wait 2" })
-            game.Command(command);
-        Assert.Equal("StepUserInput", BaseInstance<StepManager>.Instance.GetCurrStep().name);
+        StringWriter output;
+        Game game = TestGame.Lobby("objects", out output);
+        Run(game, output, "click Start", "wait 2");
+        Assert.Equal("StepUserInput", Step());
         BaseInstance<StageObjectManager>.Instance.Reset();
         return game;
     }

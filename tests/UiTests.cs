@@ -3,6 +3,7 @@ using System.Linq;
 using Minebreaker.Host;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // Options, language, back key, message boxes, pause, tutorial, tooltip, battery and music, run as a player would
 // through the host's Game.
@@ -11,42 +12,29 @@ public class UiTests
     // A start of the game on this data folder, signed in with consent and account given: the lobby.
     static Game Boot(string data, out StringWriter output)
     {
-        EngineLoop.Reset();
-        MonoInstanceObject.ApplicationIsQuitting = false;
-        Application.persistentDataPath = data;
-        PlayerPrefs.SetString("policy", "1");
-        PlayerPrefs.SetString("GameSave", "{\"_nick\":\"Miner1\"}");
+        TestGame.Reset(data);
+        TestGame.Presets(tutorial: false);
         // A new process reads the switches and the language again.
         InstanceObject.InstanceDestroy(typeof(GamePrefManager));
         new SlXmlMgr();
         output = new StringWriter();
-        var game = new Game(output);
-        game.Start(Scenes.Intro);
-        Run(game, output, "wait 1", "click GoogleLogin", "wait 2");
+        Game game = TestGame.Open(output);
+        TestGame.SignIn(game, output);
+        return game;
+    }
+
+    // A first start with the tutorial then marked seen, START pressed.
+    static Game Playing(out StringWriter output)
+    {
+        Game game = Boot(NewData(), out output);
+        PlayerPrefs.SetString("tutorial", "true");
+        Run(game, output, "click Start", "wait 1");
         return game;
     }
 
     static string NewData()
     {
-        return Directory.CreateTempSubdirectory("minebreaker-ui-").FullName;
-    }
-
-    static string Run(Game game, StringWriter output, params string[] commands)
-    {
-        output.GetStringBuilder().Clear();
-        foreach (string command in commands)
-            game.Command(command);
-        return output.ToString();
-    }
-
-    static string Step()
-    {
-        return BaseInstance<StepManager>.Instance.GetCurrStep().name;
-    }
-
-    static string Msg(int id)
-    {
-        return "[msgbox] " + SlXmlMgr.Instance.GetUIText(id);
+        return TestGame.NewData("ui");
     }
 
     static AudioSource Music()
@@ -179,9 +167,7 @@ public class UiTests
     public void Pause_StopsTime_ClosingResumes_GiveUpReturnsToTheLobby()
     {
         StringWriter output;
-        Game game = Boot(NewData(), out output);
-        PlayerPrefs.SetString("tutorial", "true");
-        Run(game, output, "click Start", "wait 1");
+        Game game = Playing(out output);
         Assert.Equal("StepUserInput", Step());
 
         Assert.Contains("window Popup_IngameOption", Run(game, output, "click Pause", "wait 0.1", "show"));
@@ -204,9 +190,7 @@ public class UiTests
     public void ToolTip_OpensAndCloses()
     {
         StringWriter output;
-        Game game = Boot(NewData(), out output);
-        PlayerPrefs.SetString("tutorial", "true");
-        Run(game, output, "click Start", "wait 1");
+        Game game = Playing(out output);
         string screen = Run(game, output, "click ToolTip", "wait 0.1", "show");
         Assert.Contains("window Popup_ToolTip", screen);
         Assert.Contains(SlXmlMgr.Instance.GetUIText(1400150), screen);
