@@ -92,4 +92,31 @@ public class GameBaseTests
         InstanceAvatar.Remove<RegisteredChild>();
         Assert.Null(InstanceAvatar.Get<RegisteredChild>());
     }
+
+    [Fact]
+    public void StepManager_MovesBetweenStepsByName_AsStepNextDoes()
+    {
+        TestGame.Reset();
+        GameObject root = new GameObject("Steps");
+        root.SetActive(false);
+        StepManager manager = root.AddComponent<StepManager>();
+        Step first = new GameObject("First").AddComponent<Step>();
+        Step second = new GameObject("Second").AddComponent<Step>();
+        first.transform.SetParent(root.transform);
+        second.transform.SetParent(root.transform);
+        first._nextStepName = "Second";
+        manager._steps = new Step[] { first, second };
+        manager._startStep = first;
+        root.SetActive(true);
+        EngineLoop.Tick(1f / 30f);
+        Assert.Same(first, manager.GetCurrStep());
+
+        manager.OnNextStep("Nowhere");
+        Assert.Same(first, manager.GetCurrStep());
+
+        first.Next();
+        Assert.Same(second, manager.GetCurrStep());
+        Assert.False(first.gameObject.activeSelf);
+        Assert.True(second.gameObject.activeSelf);
+    }
 }
