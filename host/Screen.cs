@@ -18,7 +18,7 @@ namespace Minebreaker.Host
             foreach (BaseWindow window in Windows())
             {
                 sb.AppendLine("window " + window.name + ":");
-                Describe(window.gameObject, sb, null);
+                Describe(window.gameObject, sb);
             }
             // Labels and buttons outside windows (such as the intro's patch progress and GoogleLogin).
             foreach (UILabel label in Object.FindObjectsOfType<UILabel>().Where(l => l.gameObject.activeInHierarchy && l.enabled && !IsHud(l) && !string.IsNullOrEmpty(l.text) && OnScreen(l.transform.position)
@@ -79,7 +79,7 @@ namespace Minebreaker.Host
             return label.GetComponents<MonoBehaviour>().Any(c => c.GetType().Name.StartsWith("Label"));
         }
 
-        public static void Describe(GameObject root, StringBuilder sb, string indent)
+        static void Describe(GameObject root, StringBuilder sb)
         {
             foreach (UIWidget widget in root.GetComponentsInChildren<UIWidget>())
             {
