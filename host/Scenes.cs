@@ -56,23 +56,23 @@ namespace Minebreaker.Host
 
             StepManager steps = Node(scene, "StepManager").AddComponent<StepManager>();
             var list = new List<Step>();
-            list.Add(AddStep<StepPrepareInit>(steps, list, "StepVersionCheck"));
+            list.Add(AddStep<StepPrepareInit>(steps, "StepVersionCheck"));
             list[0]._enableObjects = new BaseMonoObject[] { initAds };
-            list.Add(AddStep<StepVersionCheck>(steps, list, "StepIntroPatch"));
-            StepIntroPatch stepPatch = AddStep<StepIntroPatch>(steps, list, "StepIntroPolicy");
+            list.Add(AddStep<StepVersionCheck>(steps, "StepIntroPatch"));
+            StepIntroPatch stepPatch = AddStep<StepIntroPatch>(steps, "StepIntroPolicy");
             stepPatch._patchLoadScene = patchLoad;
             list.Add(stepPatch);
-            list.Add(AddStep<StepIntroPolicy>(steps, list, "StepIntroGoogle"));
-            StepIntroGoogle stepGoogle = AddStep<StepIntroGoogle>(steps, list, "StepGameDataLoad");
+            list.Add(AddStep<StepIntroPolicy>(steps, "StepIntroGoogle"));
+            StepIntroGoogle stepGoogle = AddStep<StepIntroGoogle>(steps, "StepGameDataLoad");
             GameObject google = Node(camera.gameObject, "GoogleLogin");
             Button(google, stepGoogle, "GoogleLogin");
             google.AddComponent<AnyWindow>();
             google.SetActive(false);
             stepGoogle._goActives = new GameObject[] { google };
             list.Add(stepGoogle);
-            list.Add(AddStep<StepGameDataLoad>(steps, list, "StepIntroAccount"));
-            list.Add(AddStep<StepIntroAccount>(steps, list, "StepIntroGoNextScene"));
-            list.Add(AddStep<StepIntroGoNextScene>(steps, list, Play));
+            list.Add(AddStep<StepGameDataLoad>(steps, "StepIntroAccount"));
+            list.Add(AddStep<StepIntroAccount>(steps, "StepIntroGoNextScene"));
+            list.Add(AddStep<StepIntroGoNextScene>(steps, Play));
             steps._steps = list.ToArray();
             steps._startStep = list[0];
 
@@ -147,7 +147,7 @@ namespace Minebreaker.Host
             return camera.AddComponent<UICamera>();
         }
 
-        static T AddStep<T>(StepManager steps, List<Step> list, string next) where T : Step
+        static T AddStep<T>(StepManager steps, string next) where T : Step
         {
             GameObject go = Node(steps.gameObject, typeof(T).Name);
             go.SetActive(false);

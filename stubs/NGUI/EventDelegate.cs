@@ -49,24 +49,20 @@ public class EventDelegate
     {
         bool hasArg = !string.IsNullOrEmpty(arg) || argObject != null;
         MethodInfo found = null;
-        for (Type t = target.GetType(); t != null && found == null; t = t.BaseType)
+        foreach (MethodInfo m in EngineLoop.FindMethods(target.GetType(), methodName))
         {
-            BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-            foreach (MethodInfo m in t.GetMethods(flags))
+            int count = m.GetParameters().Length;
+            if (count > 1)
             {
-                int count = m.GetParameters().Length;
-                if (m.Name != methodName || count > 1)
-                {
-                    continue;
-                }
-                if ((count == 1) == hasArg)
-                {
-                    return m;
-                }
-                if (found == null)
-                {
-                    found = m;
-                }
+                continue;
+            }
+            if ((count == 1) == hasArg)
+            {
+                return m;
+            }
+            if (found == null)
+            {
+                found = m;
             }
         }
         return found;

@@ -8,11 +8,6 @@ namespace UnityEngine
     {
         byte[] m_Bytes;
 
-        public TextAsset(string text)
-        {
-            m_Bytes = Encoding.UTF8.GetBytes(text);
-        }
-
         internal TextAsset(string name, byte[] bytes)
         {
             this.name = name;

@@ -567,6 +567,7 @@ namespace UnityEngine
             s_invokes.Clear();
             s_destroyQueue.Clear();
             s_pendingScene = null;
+            Reported = null;
             Application.quitRequested = false;
             Time.ResetTime();
         }
