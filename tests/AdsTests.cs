@@ -18,16 +18,6 @@ public class AdsTests
         return game;
     }
 
-    static FieldObject Place(string name, int col, int row, float hp)
-    {
-        StageObjectManager som = BaseInstance<StageObjectManager>.Instance;
-        FieldObject fo = som.CreateObject(name, som.GetPosPoint(col, row), col, row);
-        fo.SetAttributeValue(eObjectAttribute.maxhp, hp);
-        fo.SetAttributeValue(eObjectAttribute.hp, hp);
-        fo.UpdateLabel();
-        return fo;
-    }
-
     // One shot with a brick put one row above the bottom: the rows come down and the level fails.
     static string Fail(Game game, StringWriter output)
     {

@@ -56,6 +56,27 @@ public class MultiTests
     }
 
     [Fact]
+    public void LevelFail_StopsTheTimer_AndTheNextGameCountsDownAgainAndEndsOnItsOwn()
+    {
+        Game game = QuickMatch(out StringWriter output);
+        Run(game, output, "peer {\"_msgName\":\"ready\"}", "wait 1");
+        Place("brick", 0, 8, 100f);
+        Run(game, output, "touch 0 -380", "drag 0 0", "release 0 0");
+        for (int i = 0; i < 60 && Step() != "StepWaitOtherUserEnd"; ++i)
+            Run(game, output, "wait 0.5");
+        string timer = Run(game, output, "show").Split("LabelMultiTimer=")[1].Split(' ')[0];
+        Assert.NotEqual("0", timer);
+        Assert.Contains("LabelMultiTimer=" + timer + " ", Run(game, output, "wait 5", "show"));
+
+        Run(game, output, "peer {\"_msgName\":\"game end\",\"_packet\":1,\"_strJson\":\"3\"}", "wait 1", "click OK", "click OK", "wait 1");
+        Run(game, output, "click QuickMatch", "wait 1", "peer {\"_msgName\":\"ready\"}", "wait 1");
+        Assert.Contains("LabelMultiTimer=59", Run(game, output, "show"));
+        Run(game, output, "wait 62");
+        Assert.Equal("StepWaitOtherUserEnd", Step());
+        MonoSingleton<MCGoogle>.Instance.LeaveRoom();
+    }
+
+    [Fact]
     public void MultiExit_DuringSetup_GoesBackToTheLobby()
     {
         Game game = QuickMatch(out StringWriter output);

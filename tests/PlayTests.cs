@@ -41,19 +41,6 @@ public class PlayTests
         BaseInstance<StageObjectManager>.Instance.Reset();
     }
 
-    static FieldObject Place(string name, int col, int row, float hp)
-    {
-        StageObjectManager som = BaseInstance<StageObjectManager>.Instance;
-        FieldObject fo = som.CreateObject(name, som.GetPosPoint(col, row), col, row);
-        fo.Size = Singleton<XmlManager>.Instance.GetXml("ObjectInfo").GetInt(name, "size");
-        fo.SetAttributeValue(eObjectAttribute.maxhp, hp);
-        fo.SetAttributeValue(eObjectAttribute.hp, hp);
-        fo.SetAttributeValue(eObjectAttribute.coin, 0);
-        fo.SetAttributeValue(eObjectAttribute.cash, 0);
-        fo.UpdateLabel();
-        return fo;
-    }
-
     static float Hp(FieldObject fo)
     {
         return fo.GetAttributeValue<float>(eObjectAttribute.hp);

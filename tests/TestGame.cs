@@ -69,6 +69,20 @@ public static class TestGame
         return output.ToString();
     }
 
+    // A field object put at this column and row with this HP (and no coins or cash to drop).
+    public static FieldObject Place(string name, int col, int row, float hp)
+    {
+        StageObjectManager som = BaseInstance<StageObjectManager>.Instance;
+        FieldObject fo = som.CreateObject(name, som.GetPosPoint(col, row), col, row);
+        fo.Size = Singleton<XmlManager>.Instance.GetXml("ObjectInfo").GetInt(name, "size");
+        fo.SetAttributeValue(eObjectAttribute.maxhp, hp);
+        fo.SetAttributeValue(eObjectAttribute.hp, hp);
+        fo.SetAttributeValue(eObjectAttribute.coin, 0);
+        fo.SetAttributeValue(eObjectAttribute.cash, 0);
+        fo.UpdateLabel();
+        return fo;
+    }
+
     public static string Step()
     {
         return BaseInstance<StepManager>.Instance.GetCurrStep().name;

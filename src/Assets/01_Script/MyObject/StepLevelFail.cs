@@ -11,7 +11,6 @@ public class StepLevelFail : Step
 		if (MonoSingleton<GameInfo>.Instance.IsMulti)
 		{
 			BaseInstance<EventCountManager>.Instance.Lock(this);
-			MonoSingleton<GameInfo>.Instance.MultiGameTime = 0f;
 			MultiGameMsg multiGameMsg = new MultiGameMsg();
 			multiGameMsg._msgName = "game end";
 			multiGameMsg._packet = 1;

@@ -17,6 +17,7 @@ public class LabelMultiTimer : BaseMonoObject
             if (MonoSingleton<GameInfo>.Instance.MultiGameTime <= 0.0f)
             {
                 BaseInstance<StageManager>.Instance.MultiGameEnd();
+                base.enabled = false;
             }
         }
 
