@@ -85,6 +85,8 @@ namespace Minebreaker.Host
                 case "touch":
                 case "drag":
                 case "release":
+                    if (VideoOpen())
+                        break;
                     string[] xy = arg.Split(' ');
                     var pos = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0f);
                     UICamera.Touch(words[0] == "touch" ? UICamera.TouchPress : words[0] == "drag" ? UICamera.TouchDrag : UICamera.TouchRelease, pos);
@@ -129,9 +131,19 @@ namespace Minebreaker.Host
 
         void Click<T>(string name) where T : Component
         {
-            T target = Find<T>(name);
-            if (target != null && !UICamera.Click(target.gameObject))
+            T target = VideoOpen() ? null : Find<T>(name);
+            if (target != null && UICamera.Covering(target.gameObject) != null)
+                _out.WriteLine(name + " is covered");
+            else if (target != null && !UICamera.Click(target.gameObject))
                 _out.WriteLine(name + " is disabled");
+        }
+
+        // A video ad covers the whole screen: nothing can be tapped while it plays.
+        bool VideoOpen()
+        {
+            if (AdService.VideoOpen)
+                _out.WriteLine("a video is open");
+            return AdService.VideoOpen;
         }
 
         // Message boxes are printed as they open.

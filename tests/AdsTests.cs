@@ -93,7 +93,7 @@ public class AdsTests
     }
 
     [Fact]
-    public void J42_TheBannerOnTheLobbyAndPauseNotInPlay_AndTheAdsBricksVideoAtTheBrickClosedByTheResult()
+    public void J42_TheBannerOnTheLobbyAndPauseNotInPlay_AndTheAdsBricksVideoAtTheBrickCoversTheScreenUntilItEnds()
     {
         StringWriter output;
         Game game = Lobby(out output);
@@ -108,14 +108,10 @@ public class AdsTests
         string screen = Run(game, output, "touch 0 -380", "drag 0 0", "release 0 0", "wait 1");
         Assert.Contains("[ad] video shown", screen);
         Assert.Equal(at, BaseInstance<ShowUnityAds>.Instance.transform.position);
+        // The video covers the whole screen: no tap or touch reaches the game until it ends.
+        Assert.Equal("a video is open\na video is open\n", Run(game, output, "click Pause", "touch 0 -380"));
         Run(game, output, "ad skip", "wait 0.1");
         Assert.Null(BaseInstance<ShowUnityAds>.Instance);
-
-        Fail(game, output);
-        Run(game, output, "click Cancel", "wait 1");
-        ShowUnityAds.Create(Vector3.zero);
-        Assert.Contains("banner: shown", Run(game, output, "click OK", "wait 1", "show"));
-        Assert.Null(BaseInstance<ShowUnityAds>.Instance);
-        Run(game, output, "ad skip");
+        Assert.Contains("window Popup_IngameOption", Run(game, output, "wait 3", "click Pause", "wait 0.5", "show"));
     }
 }

@@ -125,6 +125,18 @@ public class UiTests
     }
 
     [Fact]
+    public void AButtonUnderAnOpenPopup_TakesNoTap_UntilThePopupCloses()
+    {
+        StringWriter output;
+        Game game = Boot(NewData(), out output);
+        Run(game, output, "click Option", "wait 0.5");
+        Assert.Equal("Start is covered\n", Run(game, output, "click Start", "wait 1"));
+        Assert.Equal("StepTitle", Step());
+        Run(game, output, "click Close", "wait 0.5", "click Start", "wait 1");
+        Assert.Equal("StepUserInput", Step());
+    }
+
+    [Fact]
     public void MessageBoxCancel_KeepsTheGame_AndTheIndicatorHoldsTheBackKey()
     {
         StringWriter output;

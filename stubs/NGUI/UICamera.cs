@@ -54,6 +54,19 @@ public class UICamera : MonoBehaviour
         return true;
     }
 
+    // The host's `click <name>`: the collider that takes a tap where this object is, when it lies above the object
+    // (a higher depth than the object's own, or than its panel's); null when the tap reaches the object.
+    public static GameObject Covering(GameObject go)
+    {
+        GameObject top = Raycast(go.transform.position);
+        if (top == null || top.transform.IsChildOf(go.transform))
+        {
+            return null;
+        }
+        UIPanel panel = NGUITools.FindInParents<UIPanel>(go);
+        return RaycastDepth(top) > Mathf.Max(RaycastDepth(go), panel != null ? panel.depth * 1000 : 0) ? top : null;
+    }
+
     // The topmost collider under the point: as NGUI, the highest widget depth (panel depth first), then the nearest.
     public static GameObject Raycast(Vector3 screenPos)
     {
