@@ -25,7 +25,7 @@ namespace Minebreaker.Host
                 GameServerUp();
             PatchServer = new PatchServer(Path.Combine(Application.dataPath, "..", "Patch"));
             PatchServer.Start(PatchServerPort);
-            HighScore = new HighScoreServer(Application.persistentDataPath);
+            HighScore = new HighScoreServer();
             if (System.Environment.GetEnvironmentVariable("MINEBREAKER_RANK") != "off")
                 HighScore.Start(HighScorePort);
         }

@@ -6,7 +6,6 @@ using System.Reflection;
 using GooglePlayGames;
 using Minebreaker.Host;
 using Servers;
-using UnityEngine;
 using Xunit;
 
 // J40 (high scores, ranking popup) and J41 (Google leaderboard, achievements), run as the host runs the game:
@@ -14,8 +13,9 @@ using Xunit;
 public class RankingTests : IDisposable
 {
     readonly StringWriter _output = new StringWriter();
-    readonly HighScoreServer _scores;
-    readonly string _rankUrl;
+    readonly string _rankData;
+    HighScoreServer _scores;
+    string _rankUrl;
     string _sharedRankUrl;
     Game _game;
 
@@ -23,28 +23,33 @@ public class RankingTests : IDisposable
     {
         TestGame.Reset(TestGame.NewData("rank"));
         typeof(PlayGamesPlatform).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        _scores = new HighScoreServer(Application.persistentDataPath);
-        _scores.Start(0);
-        _rankUrl = _scores.BaseUrl + "lb/";
+        // This test's players share a high-score folder of their own, whatever their data folders.
+        _rankData = Environment.GetEnvironmentVariable("MINEBREAKER_RANK_DATA");
+        Environment.SetEnvironmentVariable("MINEBREAKER_RANK_DATA", TestGame.NewData("rank-scores"));
     }
 
     public void Dispose()
     {
         _scores.Stop();
+        Environment.SetEnvironmentVariable("MINEBREAKER_RANK_DATA", _rankData);
         if (_sharedRankUrl != null)
             Singleton<XmlManager>.Instance.GetXml("StringData").SetData("RankWebUrl", Static._data, _sharedRankUrl);
         TestGame.Reset(null);
     }
 
-    // The player's way in: consent, Google sign-in, account "Miner" of nation US (1); then the ranking setting
-    // points at this test's high-score server.
-    void ToLobby()
+    // The player's way in: consent, Google sign-in, an account of this nick and nation (e.g. "Miner" of US, 1); then
+    // the ranking setting points at this run's high-score server (started anew, as each run of the host starts it).
+    void ToLobby(string nick = "Miner", string nation = "US")
     {
+        _scores?.Stop();
+        _scores = new HighScoreServer();
+        _scores.Start(0);
+        _rankUrl = _scores.BaseUrl + "lb/";
         _game = new Game(_output);
         _game.Start(Scenes.Intro);
-        Run("wait 3", "toggle Terms", "toggle Privacy", "click OK", "wait 3", "click GoogleLogin", "wait 5", "type Nick Miner", "click US", "click Create", "wait 5");
+        Run("wait 3", "toggle Terms", "toggle Privacy", "click OK", "wait 3", "click GoogleLogin", "wait 5", "type Nick " + nick, "click " + nation, "click Create", "wait 5");
         Assert.True(UnityEngine.Object.FindObjectOfType<Popup_Lobby>() != null, _output.ToString() + Minebreaker.Host.Screen.Show());
-        _sharedRankUrl = Singleton<XmlManager>.Instance.GetXml("StringData").GetString("RankWebUrl", Static._data);
+        _sharedRankUrl = _sharedRankUrl ?? Singleton<XmlManager>.Instance.GetXml("StringData").GetString("RankWebUrl", Static._data);
         Singleton<XmlManager>.Instance.GetXml("StringData").SetData("RankWebUrl", Static._data, _rankUrl);
     }
 
@@ -77,9 +82,11 @@ public class RankingTests : IDisposable
     [Fact]
     public void J40_RankingFromTheLobby_ListsBestFirst_WithTheOwnBestOnce()
     {
+        ToLobby("Ann", "JP");   // another player, on a data folder of her own
+        EndGame(5, 5000);
+        TestGame.Reset(TestGame.NewData("rank"));
         ToLobby();
-        AddScore("g2_Ann/5000/2");   // other players' scores
-        AddScore("g3_Bob/2000/0");
+        AddScore("g3_Bob/2000/0");   // another player's score
 
         EndGame(4, 1200);
         EndGame(6, 3400);

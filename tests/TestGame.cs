@@ -6,6 +6,12 @@ using UnityEngine;
 // of a player who gave consent, made an account and saw the tutorial, the way in to the lobby, and the commands.
 public static class TestGame
 {
+    // The tests' high-score service keeps its file in a fresh folder, not in the home folder.
+    static TestGame()
+    {
+        System.Environment.SetEnvironmentVariable("MINEBREAKER_RANK_DATA", NewData("scores"));
+    }
+
     // Destroying the WindowManager marks the application as quitting (its OnDestroy), which later starts undo.
     public static void Reset()
     {

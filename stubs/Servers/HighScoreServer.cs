@@ -26,9 +26,12 @@ namespace Servers
         readonly string _file;
         readonly List<Entry> _entries = new List<Entry>();
 
-        // folder: where the scores file is kept (the host passes Application.persistentDataPath).
-        public HighScoreServer(string folder)
+        // The scores file is kept in $MINEBREAKER_RANK_DATA, else ~/.minebreaker-rank: one for every data folder.
+        public HighScoreServer()
         {
+            string folder = Environment.GetEnvironmentVariable("MINEBREAKER_RANK_DATA");
+            if (string.IsNullOrEmpty(folder))
+                folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".minebreaker-rank");
             _file = Path.Combine(folder, "highscores.json");
             if (File.Exists(_file))
                 _entries = JsonSerializer.Deserialize<List<Entry>>(File.ReadAllText(_file), JsonOptions);
