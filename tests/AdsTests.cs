@@ -93,6 +93,26 @@ public class AdsTests
     }
 
     [Fact]
+    public void NoVideo_TheContinueSaysSoWithVideoDisabled_AndTheResultsRewardSaysThereIsNone()
+    {
+        try
+        {
+            System.Environment.SetEnvironmentVariable("MINEBREAKER_ADS", "none");
+            StringWriter output;
+            Game game = Lobby(out output);
+            Run(game, output, "click Start", "wait 1");
+            string screen = Fail(game, output);
+            Assert.Contains("label AdsState: " + SlXmlMgr.Instance.GetUIText(1102007), screen);
+            Assert.Contains("button Video (disabled)", screen);
+            Assert.Contains("label NoRemainAds", Run(game, output, "click Cancel", "wait 1", "show"));
+        }
+        finally
+        {
+            System.Environment.SetEnvironmentVariable("MINEBREAKER_ADS", null);
+        }
+    }
+
+    [Fact]
     public void J42_TheBannerOnTheLobbyAndPauseNotInPlay_AndTheAdsBricksVideoAtTheBrickCoversTheScreenUntilItEnds()
     {
         StringWriter output;

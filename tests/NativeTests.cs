@@ -94,12 +94,13 @@ public class NativeTests
         var output = new StringWriter();
         var game = new Game(output);
         Scenes.Build(Scenes.AdsTest);
-        foreach (string command in new[] { "click Init", "click ShowBannerAds", "click ShowVedioAds", "ad finish", "click ShowVedioAds", "ad skip",
+        foreach (string command in new[] { "click CheckReadyVedio", "show", "click Init", "click ShowBannerAds", "click ShowVedioAds", "ad finish", "click ShowVedioAds", "ad skip",
                                            "wait 0.1", "click CheckReadyVedio", "click CheckReadyPoupAds", "show" })
             game.Command(command);
 
         string screen = output.ToString();
         Assert.Contains("text Gem: Gem  : 1", screen);
+        Assert.Contains("text CheckVedio: VedioAds Check : False", screen);
         Assert.Contains("text CheckVedio: VedioAds Check : True", screen);
         Assert.Contains("text CheckPop: PopupAds Check : True", screen);
         Assert.Contains("banner: shown", screen);

@@ -83,25 +83,28 @@ public class UiTests
     }
 
     [Fact]
-    public void ChoosingALanguage_Asks_ReloadsThePlaySceneInIt_AndIsKept()
+    public void OnAKoreanDevice_TheLobbyIsKorean_ChoosingALanguage_Asks_ReloadsThePlaySceneInIt_AndIsKept()
     {
         string data = NewData();
         try
         {
+            System.Environment.SetEnvironmentVariable("MINEBREAKER_LANGUAGE", "Korean");
             StringWriter output;
             Game game = Boot(data, out output);
-            string screen = Run(game, output, "click Option", "wait 0.5", "click Korean", "wait 0.5");
+            Assert.Contains("button Start \"시작\"", Run(game, output, "show"));
+            string screen = Run(game, output, "click Option", "wait 0.5", "click English", "wait 0.5");
             Assert.Contains(Msg(1001037), screen);
             screen = Run(game, output, "click OK", "wait 1", "show");
             Assert.Contains("[scene] PlayScenes", screen);
-            Assert.Contains("button Start \"시작\"", screen);
+            Assert.Contains("button Start \"START\"", screen);
             Assert.DoesNotContain("Popup_Option", screen);
 
             game = Boot(data, out output);
-            Assert.Contains("button Option \"설정\"", Run(game, output, "wait 0.5", "show"));
+            Assert.Contains("button Option \"OPTIONS\"", Run(game, output, "wait 0.5", "show"));
         }
         finally
         {
+            System.Environment.SetEnvironmentVariable("MINEBREAKER_LANGUAGE", null);
             SlXmlMgr.Instance.ChangeLanuage((int)emLanguage.Language_English);
         }
     }

@@ -15,10 +15,13 @@ public static class AdService
         get { return _videoDone != null; }
     }
 
-    // A video is always ready.
+    // Set by the video networks' Init (the game's AdsMgr.InitVedioAds); a new run starts without (EngineLoop.Reset).
+    public static bool VideoInitialised;
+
+    // A video is ready once the video networks are initialised, unless MINEBREAKER_ADS=none: the network has none to show.
     public static bool VideoReady
     {
-        get { return true; }
+        get { return VideoInitialised && Environment.GetEnvironmentVariable("MINEBREAKER_ADS") != "none"; }
     }
 
     public static void ShowBanner()

@@ -17,6 +17,11 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
+        public static void Initialize(string gameId)
+        {
+            AdService.VideoInitialised = true;
+        }
+
         public static bool IsReady(string placementId)
         {
             return AdService.VideoReady;

@@ -569,6 +569,7 @@ namespace UnityEngine
             s_pendingScene = null;
             Reported = null;
             Application.quitRequested = false;
+            AdService.VideoInitialised = false;
             Time.ResetTime();
         }
     }

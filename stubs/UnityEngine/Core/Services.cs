@@ -125,7 +125,15 @@ namespace UnityEngine
 
 
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+        // The device's language: $MINEBREAKER_LANGUAGE (a SystemLanguage name), else English.
+        public static SystemLanguage systemLanguage
+        {
+            get
+            {
+                SystemLanguage language;
+                return Enum.TryParse(Environment.GetEnvironmentVariable("MINEBREAKER_LANGUAGE"), out language) ? language : SystemLanguage.English;
+            }
+        }
         public static int targetFrameRate { get; set; } = -1;
         public static bool runInBackground { get; set; }
         public static string version { get; set; } = "1.0";

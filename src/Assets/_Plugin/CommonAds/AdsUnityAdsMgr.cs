@@ -6,6 +6,7 @@ public class AdsUnityAdsMgr : AdsBaseMgr
 {
     public void Init()
     {
+        Advertisement.Initialize(AdsMgr.Inst.APPID_UNITYADS);
     }
 
     public bool IsReadyAds()

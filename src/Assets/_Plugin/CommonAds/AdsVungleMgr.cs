@@ -5,6 +5,7 @@ public class AdsVungleMgr : AdsBaseMgr
 {
     public void Init()
     {
+        AdService.VideoInitialised = true;
     }
 
     public bool IsReadyAds()
