@@ -64,6 +64,26 @@ public class IntroTests
     }
 
     [Fact]
+    public void IntroPickaxes_StayInsideTheScreenEdgesFor60Seconds()
+    {
+        Game game;
+        StringWriter output = Boot(NewData("intro"), out game);
+        try
+        {
+            Ball[] balls = UnityEngine.Object.FindObjectOfType<IntroBallAnimation>()._balls;
+            for (int second = 0; second < 60; ++second)
+            {
+                Run(game, output, "wait 1");
+                Assert.All(balls, b => Assert.True(System.Math.Abs(b.transform.position.x) < 360f && System.Math.Abs(b.transform.position.y) < 640f, second + "s: " + b.transform.position));
+            }
+        }
+        finally
+        {
+            Reset(null);
+        }
+    }
+
+    [Fact]
     public void NewerServerVersion_AsksToUpdate_OkOpensTheUpdateUrlAndQuits()
     {
         string data = Directory.CreateTempSubdirectory("minebreaker-intro-").FullName;

@@ -15,7 +15,8 @@ namespace UnityEngine
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
 
-        // A cast starting this close to a box touches it (as overlapping); a path this short inside grazes.
+        // A cast starting this close to a box touches it (as overlapping); a path this short inside grazes;
+        // a cast ending this close short of a box still hits it (so no move ends touching a box it heads into).
         const double SurfaceEpsilon = 1e-3;
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo,
@@ -163,7 +164,7 @@ namespace UnityEngine
             }
 
             double dist = tEnter;
-            if (dist > maxDistance)
+            if (dist > maxDistance + SurfaceEpsilon)
             {
                 return false;
             }
