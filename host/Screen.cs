@@ -1,4 +1,4 @@
-// The host's `show`: the screen as text (step, windows top first, HUD labels, field objects, banner).
+// The host's `show`: the screen as text (step, windows top first, colours not white, HUD labels, field objects, banner, sound).
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -23,7 +23,7 @@ namespace Minebreaker.Host
             // Labels and buttons outside windows (such as the intro's patch progress and GoogleLogin).
             foreach (UILabel label in Object.FindObjectsOfType<UILabel>().Where(l => l.gameObject.activeInHierarchy && l.enabled && !IsHud(l) && !string.IsNullOrEmpty(l.text) && OnScreen(l.transform.position)
                 && l.GetComponentInParent<BaseWindow>() == null && l.GetComponentInParent<FieldObject>() == null && l.GetComponentInParent<UIButton>() == null))
-                sb.AppendLine("label " + label.name + ": " + label.text);
+                sb.AppendLine("label " + label.name + ": " + label.text + Tint(label));
             string buttons = string.Join(" ", Object.FindObjectsOfType<UIButton>().Where(b => b.gameObject.activeInHierarchy && b.GetComponentInParent<BaseWindow>() == null).Select(b => b.name));
             if (buttons.Length > 0)
                 sb.AppendLine("buttons: " + buttons);
@@ -45,7 +45,20 @@ namespace Minebreaker.Host
             foreach (UnityEngine.UI.Text text in Object.FindObjectsOfType<UnityEngine.UI.Text>().OrderBy(t => t.name))
                 sb.AppendLine("  text " + text.name + ": " + text.text);
             sb.AppendLine("banner: " + (AdService.BannerShown ? "shown" : "hidden"));
+            sb.AppendLine(Sound());
             return sb.ToString();
+        }
+
+        // The music playing (a source playing its clip; Unity stops a source whose object is off) and the effects played
+        // (one-shots) since the last `show`, by the clips' asset names.
+        static string Sound()
+        {
+            AudioSource[] sources = Object.FindObjectsOfType<AudioSource>();
+            string music = string.Join(" ", sources.Where(s => s.isPlaying && s.isActiveAndEnabled).Select(s => s.clip.name.Replace("(Clone)", "")));
+            string effects = string.Join(" ", sources.SelectMany(s => s.oneShots).Select(c => c.name.Replace("(Clone)", "")).Distinct());
+            foreach (AudioSource s in sources)
+                s.oneShots.Clear();
+            return "sound: music " + (music.Length > 0 ? music : "none") + ", effects " + (effects.Length > 0 ? effects : "none");
         }
 
         // The open windows, top first: message boxes, popups, windows (as WindowManager keeps them).
@@ -86,10 +99,10 @@ namespace Minebreaker.Host
                 UILabel label = widget as UILabel;
                 UISprite sprite = widget as UISprite;
                 if (label != null && label.enabled && label.GetComponent<UIButton>() == null && label.transform.parent.GetComponent<UIButton>() == null && !string.IsNullOrEmpty(label.text))
-                    sb.AppendLine("  label " + label.name + ": " + label.text.Replace("\n", " / "));
+                    sb.AppendLine("  label " + label.name + ": " + label.text.Replace("\n", " / ") + Tint(label));
                 // Sprites the code names (a nation flag, a medal), in place among the labels.
                 else if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName))
-                    sb.AppendLine("  sprite " + sprite.name + ": " + sprite.spriteName);
+                    sb.AppendLine("  sprite " + sprite.name + ": " + sprite.spriteName + Tint(sprite));
             }
             foreach (UIButton button in root.GetComponentsInChildren<UIButton>())
                 sb.AppendLine("  button " + button.name + (button.isEnabled ? "" : " (disabled)") + Caption(button.gameObject));
@@ -104,7 +117,13 @@ namespace Minebreaker.Host
         static string Caption(GameObject go)
         {
             UILabel label = go.GetComponentInChildren<UILabel>();
-            return label != null && !string.IsNullOrEmpty(label.text) ? " \"" + label.text + "\"" : "";
+            return label != null && !string.IsNullOrEmpty(label.text) ? " \"" + label.text + "\"" + Tint(label) : "";
+        }
+
+        // A widget's colour when it is not white (such as a disabled button's tint).
+        static string Tint(UIWidget widget)
+        {
+            return widget.color != Color.white ? ", colour " + widget.color : "";
         }
     }
 }

@@ -37,6 +37,7 @@ public class AdsTests
         Run(game, output, "click Start", "wait 1");
         string screen = Fail(game, output);
         Assert.Contains("window Popup_Continue", screen);
+        Assert.Contains(" level_fail", screen);
         Assert.Contains("button Video \"", screen);
         Assert.Contains("label AdsState: " + SlXmlMgr.Instance.GetUIText(1001010), screen);
 
@@ -84,11 +85,19 @@ public class AdsTests
         screen = Run(game, output, "click FreeReward", "wait 0.5", "ad finish", "wait 0.5", "show");
         Assert.Contains("[msgbox] " + SlXmlMgr.Instance.GetUIText(1102003), screen);
         Assert.Equal(cash + 10, items.ItemCount("cash"));
-        Assert.Contains("button FreeReward (disabled)", screen);
+        // Disabled, the button's sprite takes NGUI's disabled colour, which UIWidgetColorShare shares to its label.
+        string grey = ", colour " + Color.gray;
+        Assert.Contains("sprite FreeReward: btn_video" + grey, screen);
+        Assert.Contains("button FreeReward (disabled) \"" + SlXmlMgr.Instance.GetUIText(1400093) + "\"" + grey, screen);
         string label = screen.Substring(screen.IndexOf("label FreeTime: ")).Split('\n')[0];
         Assert.Equal("label FreeTime: " + string.Format(SlXmlMgr.Instance.GetUIText(1002008), "04:59"), label);
         System.Threading.Thread.Sleep(1100);
         Assert.DoesNotContain(label, Run(game, output, "wait 0.1", "show"));
+        // The cool-down over: white again.
+        MonoSingleton<GameInfo>.Instance.FreeAdsTimes[(int)GameInfo.eFreeAds.endpoint] = System.DateTime.UtcNow.Ticks;
+        screen = Run(game, output, "wait 0.1", "show");
+        Assert.Contains("button FreeReward \"", screen);
+        Assert.DoesNotContain(grey, screen);
         Run(game, output, "click OK", "wait 1");
     }
 

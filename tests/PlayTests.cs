@@ -186,8 +186,9 @@ public class PlayTests
         Assert.Equal(cash + 3, MonoSingleton<ItemManager>.Instance.ItemCount(eItem.cash));
         Assert.Contains("LabelGetCoin=" + (coins + 2), screen);
         Assert.Contains("LabelGetCash=" + (cash + 3), screen);
-        // A turn without a kill ends the chain.
+        // A turn without a kill ends the chain, and its label is hidden.
         Assert.Equal(0, Info.ChainCrush);
+        Assert.DoesNotContain("label Chain:", Run(game, output, "show"));
     }
 
     [Fact]

@@ -54,6 +54,7 @@ public class UiTests
             Assert.Contains("window Popup_Option", screen);
             Assert.Contains("label Id: " + MonoSingleton<MCGoogle>.Instance.GoogleID(), screen);
             Assert.Contains("scrollbar EffectSound 0", screen);
+            Assert.Contains("sound: music bgm_main, effects UIPopOpen", screen);
             Assert.True(Music().isPlaying);
             Assert.False(MonoSingleton<GameInfo>.Instance.isLowOption);
 
@@ -61,6 +62,7 @@ public class UiTests
             Assert.Contains("scrollbar EffectSound 1", screen);
             Assert.Contains("scrollbar BGM 1", screen);
             Assert.Contains("scrollbar LowEffect 0", screen);
+            Assert.Contains("sound: music none, effects none", screen);
             Assert.Equal(0f, NGUITools.soundVolume);
             Assert.False(Music().isPlaying);
             Assert.True(MonoSingleton<GameInfo>.Instance.isLowOption);
@@ -247,13 +249,14 @@ public class UiTests
             Run(game, output, "click Option", "wait 0.5");
             AudioSource effects = GameObject.Find("NGUI Sound").GetComponent<AudioSource>();
             Assert.StartsWith("UIPopOpen", effects.lastOneShot.name);
-            Run(game, output, "click EffectSound", "click Close", "wait 0.1");
+            Run(game, output, "click EffectSound", "click Close", "wait 0.1", "show");
             Assert.StartsWith("UIPopOpen", effects.lastOneShot.name);
 
             AudioSource playMusic = BaseInstance<BGMSub>.Instance._audioSource;
             Assert.False(playMusic.isPlaying);
             PlayerPrefs.SetString("tutorial", "true");
-            Run(game, output, "click Start", "wait 1");
+            // Effect sounds are off: only the music, the lobby's and the game's, is heard.
+            Assert.Contains("sound: music bgm_main bgm_play, effects none", Run(game, output, "click Start", "wait 1", "show"));
             Assert.StartsWith("bgm_play", playMusic.clip.name);
             Assert.True(playMusic.isPlaying);
             Run(game, output, "click Pause", "wait 0.1", "click BGM", "click EffectSound");

@@ -1,4 +1,5 @@
-// Stand-in for NGUI's UIButton (NGUI is not available here): runs its onClick handlers when tapped and enabled.
+// Stand-in for NGUI's UIButton (NGUI is not available here): runs its onClick handlers when tapped and enabled,
+// and tints its widget to disabledColor while disabled.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -7,8 +8,10 @@ public class UIButton : MonoBehaviour
     public static UIButton current;
 
     public List<EventDelegate> onClick = new List<EventDelegate>();
+    public Color disabledColor = Color.gray;
 
     bool mIsEnabled = true;
+    Color? mDefaultColor;
 
     // As NGUI: the collider's state when there is one (a disabled button's collider takes no touch);
     // a button without a collider keeps a plain flag.
@@ -30,6 +33,16 @@ public class UIButton : MonoBehaviour
             if (col != null)
             {
                 col.enabled = value;
+            }
+            // As NGUI: the widget on the button (its tween target) takes the disabled colour, and its own back.
+            UIWidget widget = GetComponent<UIWidget>();
+            if (widget != null)
+            {
+                if (mDefaultColor == null)
+                {
+                    mDefaultColor = widget.color;
+                }
+                widget.color = value ? mDefaultColor.Value : disabledColor;
             }
         }
     }

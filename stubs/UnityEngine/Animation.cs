@@ -1,7 +1,7 @@
 // Stand-in for Unity's legacy UnityEngine.Animation, AnimationClip, AnimationState and AnimationEvent
-// (the engine is not available here). A clip is only a name, a length and events: nothing is animated,
-// but playing advances with Time.deltaTime and each event is sent (SendMessage) to this GameObject when
-// its time is reached, an event at the clip's end included.
+// (the engine is not available here). A clip is only a name, a length, events and keys that turn children
+// on or off: nothing else is animated, but playing advances with Time.deltaTime and each event is sent
+// (SendMessage) to this GameObject, and each key applied, when its time is reached, at the clip's end included.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -28,6 +28,15 @@ namespace UnityEngine
         public Object objectReferenceParameter;
     }
 
+    // A key of a clip's m_IsActive curve: the child at this path (under the animated object) turned on or off.
+    [Serializable]
+    public class AnimationActiveKey
+    {
+        public float time;
+        public string path;
+        public bool active;
+    }
+
     [Serializable]
     public class AnimationClip
     {
@@ -35,6 +44,7 @@ namespace UnityEngine
         public float length;
         public WrapMode wrapMode;
         public AnimationEvent[] events = new AnimationEvent[0];
+        public AnimationActiveKey[] activeKeys = new AnimationActiveKey[0];
     }
 
     public class AnimationState
@@ -160,7 +170,7 @@ namespace UnityEngine
             }
         }
 
-        // Moves the state's time on, sending the events passed: time in (from, to], or [0, to] just after Play.
+        // Moves the state's time on, applying the keys and sending the events passed: time in (from, to], or [0, to] just after Play.
         void Advance(AnimationState state, float delta)
         {
             int playCount = m_PlayCount;
@@ -171,6 +181,13 @@ namespace UnityEngine
             while (true)
             {
                 state.time = Math.Min(to, length);
+                foreach (AnimationActiveKey k in state.clip.activeKeys ?? new AnimationActiveKey[0])
+                {
+                    if (k.time > from && k.time <= state.time)
+                    {
+                        transform.Find(k.path).gameObject.SetActive(k.active);
+                    }
+                }
                 foreach (AnimationEvent e in state.clip.events ?? new AnimationEvent[0])
                 {
                     if (e.time > from && e.time <= state.time)

@@ -1,5 +1,7 @@
 // Stand-in for Unity's UnityEngine.AudioSource and AudioClip (the engine is not available here).
-// No sound is made: a source only keeps which clip it plays.
+// No sound is made: a source only keeps which clip it plays and the clips it played once (PlayOneShot).
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public class AudioClip : Object
@@ -17,6 +19,9 @@ namespace UnityEngine
 
         // The clip last given to PlayOneShot.
         public AudioClip lastOneShot { get; private set; }
+
+        // Every clip given to PlayOneShot, oldest first, until the host's `show` takes them.
+        public readonly List<AudioClip> oneShots = new List<AudioClip>();
 
         public void Play()
         {
@@ -36,6 +41,7 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
         {
             lastOneShot = clip;
+            oneShots.Add(clip);
         }
     }
 }
