@@ -132,9 +132,11 @@ namespace Minebreaker.Host
         void Click<T>(string name) where T : Component
         {
             T target = VideoOpen() ? null : Find<T>(name);
-            if (target != null && UICamera.Covering(target.gameObject) != null)
+            if (target == null)
+                return;
+            if (UICamera.Covering(target.gameObject) != null)
                 _out.WriteLine(name + " is covered");
-            else if (target != null && !UICamera.Click(target.gameObject))
+            else if (!UICamera.Click(target.gameObject))
                 _out.WriteLine(name + " is disabled");
         }
 
