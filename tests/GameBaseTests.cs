@@ -118,5 +118,15 @@ public class GameBaseTests
         Assert.Same(second, manager.GetCurrStep());
         Assert.False(first.gameObject.activeSelf);
         Assert.True(second.gameObject.activeSelf);
+
+        // With no start step, the first step asked for is entered.
+        GameObject noStart = new GameObject("NoStart");
+        noStart.SetActive(false);
+        StepManager unstarted = noStart.AddComponent<StepManager>();
+        unstarted._steps = new Step[] { first };
+        noStart.SetActive(true);
+        EngineLoop.Tick(1f / 30f);
+        unstarted.OnNextStep("First");
+        Assert.Same(first, unstarted.GetCurrStep());
     }
 }

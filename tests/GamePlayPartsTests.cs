@@ -59,6 +59,42 @@ public class GamePlayPartsTests
     }
 
     [Fact]
+    public void NuValue_ReadsANegative_ComparesEveryDigitGroup_AndSubtractsToZero()
+    {
+        Assert.Equal("-1.5A", new nuValue("-1500").ToString());
+        Assert.Equal("0", (new nuValue("1500") - new nuValue("1500")).ToString());
+        Assert.False(new nuValue("1500") >= new nuValue("1600"));
+        Assert.True(new nuValue("1500") <= new nuValue("1500"));
+        Assert.False(new nuValue("1600") <= new nuValue("1500"));
+    }
+
+    [Fact]
+    public void EffectCollisionCheck_CastsOverEachFramesMove_NotTheWholeWay()
+    {
+        EngineLoop.Reset();
+        GameObject brick = new GameObject("brick");
+        brick.tag = "brick";
+        brick.layer = 8;
+        brick.transform.position = new Vector3(0, 200, 0);
+        brick.AddComponent<BoxCollider>().size = new Vector3(100, 100, 100);
+        EffectCollisionCheck check = new GameObject("effect").AddComponent<EffectCollisionCheck>();
+        check._collisionTags = new[] { "brick" };
+        List<object> hits = new List<object>();
+        check.Callback = o => hits.Add(o);
+        check.Reset();
+        for (int y = 10; y <= 100; y += 10)
+        {
+            check.transform.localPosition = new Vector3(0, y, 0);
+            EngineLoop.Tick(0.1f);
+        }
+        Assert.Empty(hits);
+
+        check.transform.localPosition = new Vector3(0, 145, 0);
+        EngineLoop.Tick(0.1f);
+        Assert.Single(hits);
+    }
+
+    [Fact]
     public void MemoryPoolManager_GetGivesBackAReleasedObject_OnlyUnderItsKey()
     {
         MonoInstanceObject.ApplicationIsQuitting = false;

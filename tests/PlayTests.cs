@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Minebreaker.Host;
@@ -259,32 +260,42 @@ public class PlayTests
     {
         StringWriter output;
         Game game = Begin(6, out output);
-        ClearField();
-        Place("brick_bomb", 3, 3, 1f);
-        FieldObject[] neighbours = { Place("brick", 2, 3, 10f), Place("brick", 4, 3, 10f), Place("brick", 3, 2, 10f), Place("brick", 2, 2, 10f), Place("brick", 4, 4, 10f) };
-        FieldObject far = Place("brick", 0, 3, 10f);
-        Shoot(game, output, 0f, -100f);
-        Run(game, output, "wait 0.5");
-        Animation quake = BaseInstance<EarthQuake>.Instance.GetComponent<Animation>();
-        Assert.True(quake.isPlaying);
-        Assert.All(neighbours, fo => Assert.Equal(2f, Hp(fo)));
-        Assert.Equal(10f, Hp(far));
-        EndOfTurn(game, output);
-
-        ClearField();
-        FieldObject rainbow = Place("brick_rainbow", 3, 3, 1f);
-        FieldObject[] struck = { Place("brick", 0, 1, 10f), Place("brick", 6, 2, 10f), Place("brick", 1, 6, 10f) };
-        Shoot(game, output, 0f, -100f);
-        int bolts = 0;
-        for (int i = 0; i < 60 && Step() == "StepProgress"; ++i)
+        // On a device whose decimal mark is a comma, the data's rates still hold.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+        try
         {
-            Run(game, output, "wait 0.034");
-            bolts += Object.FindObjectsOfType<EffectLightningBolt>().Length > 0 ? 1 : 0;
+            ClearField();
+            Place("brick_bomb", 3, 3, 1f);
+            FieldObject[] neighbours = { Place("brick", 2, 3, 10f), Place("brick", 4, 3, 10f), Place("brick", 3, 2, 10f), Place("brick", 2, 2, 10f), Place("brick", 4, 4, 10f) };
+            FieldObject far = Place("brick", 0, 3, 10f);
+            Shoot(game, output, 0f, -100f);
+            Run(game, output, "wait 0.5");
+            Animation quake = BaseInstance<EarthQuake>.Instance.GetComponent<Animation>();
+            Assert.True(quake.isPlaying);
+            Assert.All(neighbours, fo => Assert.Equal(2f, Hp(fo)));
+            Assert.Equal(10f, Hp(far));
+            EndOfTurn(game, output);
+
+            ClearField();
+            FieldObject rainbow = Place("brick_rainbow", 3, 3, 1f);
+            FieldObject[] struck = { Place("brick", 0, 1, 10f), Place("brick", 6, 2, 10f), Place("brick", 1, 6, 10f) };
+            Shoot(game, output, 0f, -100f);
+            int bolts = 0;
+            for (int i = 0; i < 60 && Step() == "StepProgress"; ++i)
+            {
+                Run(game, output, "wait 0.034");
+                bolts += Object.FindObjectsOfType<EffectLightningBolt>().Length > 0 ? 1 : 0;
+            }
+            Assert.True(bolts > 0);
+            Assert.All(struck, fo => Assert.Equal(5f, Hp(fo)));
+            Assert.Equal(0f, Hp(rainbow));
+            Assert.Contains("step: StepUserInput", EndOfTurn(game, output));
         }
-        Assert.True(bolts > 0);
-        Assert.All(struck, fo => Assert.Equal(5f, Hp(fo)));
-        Assert.Equal(0f, Hp(rainbow));
-        Assert.Contains("step: StepUserInput", EndOfTurn(game, output));
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]
@@ -334,6 +345,12 @@ public class PlayTests
         Assert.False(Alive(mid));
         Assert.NotEmpty(BaseInstance<StageObjectManager>.Instance.ActiveObjects);
         Assert.All(BaseInstance<StageObjectManager>.Instance.ActiveObjects, go => Assert.InRange(go.GetComponent<FieldObject>()._pt.y, 1, 2));
+
+        ClearField();
+        FieldObject chosen = Place("brick", 3, 3, 10f), other = Place("brick", 4, 3, 10f);
+        SelectBlickDestroy.Select(new[] { chosen.transform.position }, 4f);
+        Assert.Equal(6f, Hp(chosen));
+        Assert.Equal(10f, Hp(other));
     }
 
     [Fact]

@@ -264,6 +264,15 @@ public class UiTests
             Run(game, output, "click BGM", "click Resume", "wait 0.1");
             Assert.True(Music().isPlaying);
             Assert.StartsWith("UIPopClose", effects.lastOneShot.name);
+
+            // A music clip loaded before reaches its callback too; the game's music going leaves the lobby's.
+            AudioClip cached = null;
+            BaseInstance<SoundManager>.Instance.GetClip("bgm_main", o => cached = (AudioClip)o);
+            Assert.StartsWith("bgm_main", cached.name);
+            Object.Destroy(BaseInstance<BGMSub>.Instance.gameObject);
+            Run(game, output, "wait 0.1");
+            Assert.Null(BaseInstance<BGMSub>.Instance);
+            Assert.NotNull(BaseInstance<BGMMain>.Instance);
         }
         finally
         {

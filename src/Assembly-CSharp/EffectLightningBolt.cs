@@ -69,6 +69,7 @@ public class EffectLightningBolt : MonoBehaviour
         _lightning.StartObject.transform.position = start;
         _lightning.EndObject.transform.position = end;
 
+        _dir = end - start;
         _length = _dir.magnitude;
     }
 }

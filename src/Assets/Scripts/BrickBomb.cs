@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class BrickBomb : Brick
 {
@@ -36,7 +37,10 @@ public class BrickBomb : Brick
 					string value = (string)GetSpecial(name, "bomb_damage");
 					if( value != null )
 					{
-						float.TryParse(value, out castDamageRate);
+						if( !float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out castDamageRate) )
+						{
+							castDamageRate = 0.8F;
+						}
 					}
 					float damage = hitResult.collider.GetComponentInParent<FieldObject>().GetAttributeValue<float>(eObjectAttribute.maxhp) * castDamageRate;
 					hitResult.collider.GetComponentInParent<FieldObject>().Damage(damage);

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class BrickRainbowBomb : Brick
 {
@@ -135,7 +136,10 @@ public class BrickRainbowBomb : Brick
 				string value = (string)GetSpecial(name, "bomb_damage");
 				if( value != null )
 				{
-					float.TryParse(value, out castDamageRate);
+					if( !float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out castDamageRate) )
+					{
+						castDamageRate = 0.8F;
+					}
 				}
 				float damage = hitResult.collider.GetComponentInParent<FieldObject>().GetAttributeValue<float>(eObjectAttribute.maxhp) * castDamageRate;
 				hitResult.collider.GetComponentInParent<FieldObject>().Damage(damage);

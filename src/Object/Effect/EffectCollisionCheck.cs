@@ -27,6 +27,7 @@ public class EffectCollisionCheck : ObjectComponent
     protected void UpdateCollision()
     {
         Move(_prevPos, transform.localPosition);
+        _prevPos = transform.localPosition;
     }
 
     protected void Move(Vector3 prevPos, Vector3 currPos)

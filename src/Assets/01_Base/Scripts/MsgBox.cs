@@ -53,8 +53,8 @@ public class MsgBox : BaseMsgBox
             onButton fn = _onOK;
             _onOK = null;
             fn();
-            _onCancel = null;
         }
+        _onCancel = null;
 
         base.OnClose();
         Destroy(gameObject);

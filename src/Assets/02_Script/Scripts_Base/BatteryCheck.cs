@@ -24,9 +24,9 @@ public class BatteryCheck : MonoSingleton<BatteryCheck>
                 RenviliaLog.Log("Battery : " + currLv);
                 if (_batteryLevel <= 5.0f)
                 {
-                    if (_msgShowCount == 1)
+                    if (_msgShowCount < 2)
                     {
-                        ++_msgShowCount;
+                        _msgShowCount = 2;
                         MsgBox.Create(SlXmlMgr.Instance.GetUIText(1001021));
                     }
                 }

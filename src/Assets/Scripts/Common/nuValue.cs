@@ -38,7 +38,7 @@ public struct nuValue {
             _sign = -1;
             num = -num;
         }
-        Set(num, unit);
+        Set(num * _sign, unit);
     }
 
     public void Set(long val, string unit) {
@@ -49,7 +49,7 @@ public struct nuValue {
             GetForward(unit);
             r = o + _max + val;
         } else if (r >= _max) {
-            Set((r / _max), NextUnit(unit));
+            Set((r / _max) * _sign, NextUnit(unit));
             r = r % _max;
         }
         SetNum(unit, r);
@@ -107,7 +107,7 @@ public struct nuValue {
     }
 
     public void Sort() {
-        for (int i = _values.Count - 1; 0 < _values.Count && 0 == _values[i]; i = _values.Count - 1) {
+        for (int i = _values.Count - 1; 1 < _values.Count && 0 == _values[i]; i = _values.Count - 1) {
             _values.RemoveAt(i);
         }
     }
@@ -118,11 +118,13 @@ public struct nuValue {
         if (l._values.Count < r._values.Count) {
             t = true;
         } else if (l._values.Count == r._values.Count) {
+            t = true;
             for (int i = l._values.Count - 1; 0 <= i; i--) {
                 if (l._values[i] < r._values[i]) {
                     t = true;
                     break;
                 } else if (l._values[i] > r._values[i]) {
+                    t = false;
                     break;
                 }
             }
@@ -138,6 +140,9 @@ public struct nuValue {
             t = true;
         } else if (l._values.Count == r._values.Count) {
             int i = l._values.Count - 1;
+            while (0 < i && l._values[i] == r._values[i]) {
+                i--;
+            }
             if(l._values[i] >= r._values[i]) {
                 t = true;
             }
@@ -184,7 +189,7 @@ public struct nuValue {
     static public nuValue operator -(nuValue l, nuValue r) {
         int sign = l._sign;
         nuValue getVal = new nuValue("0");
-        if (l <= r) {
+        if (!(l >= r)) {
             sign = -r._sign;
             for (int i = r._values.Count - 1; 0 <= i; i--) {
                 string unit = unitStringLIST[i];

@@ -11,7 +11,7 @@ public class BGMSub : BGM<BGMSub>
 
 	protected override void OnDestroy()
 	{
-		InstanceAvatar.Remove<BGMMain>();
+		InstanceAvatar.Remove<BGMSub>();
 	}
 
 	public override void Init()

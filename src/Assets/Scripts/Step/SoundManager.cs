@@ -128,6 +128,10 @@ public class SoundManager : BaseManager<SoundManager>
                 }
             }
         }
+        else if (callback != null)
+        {
+            callback(clip);
+        }
         return clip;
     }
     protected void Clear()

@@ -47,13 +47,13 @@ public class StepManager : BaseManager<StepManager>
         if (_stepLIST.TryGetValue(stepName, out next))
         {
             Step prev;
-            if (_stepLIST.TryGetValue(_currStepName, out prev))
+            if (!string.IsNullOrEmpty(_currStepName) && _stepLIST.TryGetValue(_currStepName, out prev))
             {
                 prev.OnLeave();
-
-                _currStepName = stepName;
-                next.OnEnter();
             }
+
+            _currStepName = stepName;
+            next.OnEnter();
         }
     }
 

@@ -7,33 +7,26 @@ public class SelectBlickDestroy
 {
     static public void Select(Vector3[] selectPos, float damage)
     {
-        int movecount = XmlManager.Instance.GetXml("StringData", string.Empty).GetInt("FieldObjectMoveCount", Static._data);
-
         // 주요 값
         StageManager stageMgr = BaseInstance<StageManager>.Instance;
         float ray_start_z = stageMgr._lineCastStart.position.z;
         float ray_end_z = stageMgr._lineCastEnd.position.z;
-        float size_y = XmlManager.Instance.GetXml("StringData", string.Empty).GetInt("FieldObjectSizeY", Static._data);
 
-        for (int i = 0; i < movecount; ++i)
+        foreach (var start in selectPos)
         {
-            foreach (var start in BaseInstance<StageObjectManager>.Instance._objectStartPositions)
+            Vector3 startRay = start;
+            startRay.z = ray_start_z;
+
+            Vector3 endRay = startRay;
+            endRay.z = ray_end_z;
+
+            // 블록이 있는지 유무에 따라서 사용함
+            if (Physics.Raycast(startRay, (endRay - startRay).normalized, 
+                out RaycastHit OutHit, (endRay - startRay).magnitude, 1 << 8))
             {
-                Vector3 startRay = start.transform.position;
-                startRay.y -= i * size_y;
-                startRay.z = ray_start_z;
-
-                Vector3 endRay = startRay;
-                endRay.z = ray_end_z;
-
-                // 블록이 있는지 유무에 따라서 사용함
-                if (Physics.Raycast(startRay, (endRay - startRay).normalized, 
-                    out RaycastHit OutHit, (endRay - startRay).magnitude, 1 << 8))
+                if (OutHit.collider.tag == "brick")
                 {
-                    if (OutHit.collider.tag == "brick")
-                    {
-                        OutHit.collider.GetComponentInParent<FieldObject>().Damage(damage);
-                    }
+                    OutHit.collider.GetComponentInParent<FieldObject>().Damage(damage);
                 }
             }
         }

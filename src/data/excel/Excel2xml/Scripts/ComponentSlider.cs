@@ -26,13 +26,10 @@ public class ComponentSlider : ObjectComponent
 		if ( null == hp )
 			return;
 			
-		if ( _slider.value != hp.Value<float>() )
+		ObjectComponent maxHp = Parent.GetAttribute( eObjectAttribute.maxhp );
+		if ( null != maxHp && _slider.value != hp.Value<float>() / maxHp.Value<float>() )
 		{
-			ObjectComponent maxHp = Parent.GetAttribute( eObjectAttribute.maxhp );
-			if ( null != maxHp )
-			{
-				_slider.value = hp.Value<float>() / maxHp.Value<float>();
-			}
+			_slider.value = hp.Value<float>() / maxHp.Value<float>();
 		}
 	}
 }

@@ -28,6 +28,10 @@ public class LevelFail : BaseInstance<LevelFail>
 		
 		// Lock 관련 
 		_remainTime = GetWaitTime();
+		if ( 0f >= _remainTime )
+		{
+			BaseInstance<EventCountManager>.Instance.RemoveLock( this );
+		}
 
 		// Step 진행 
 		BaseInstance<StepManager>.Instance.OnNextStep( "StepLevelFail" );

@@ -9,7 +9,7 @@ public class LabelBallTotalPower : BaseMonoObject
 	private void Update()
 	{
 		float dmg = MonoSingleton<GameInfo>.Instance.totalBallDamage;
-		int     val = MonoSingleton<GameInfo>.Instance.BallCount * (int)dmg;
+		int     val = (int)(MonoSingleton<GameInfo>.Instance.BallCount * dmg);
 		nuValue num = new nuValue(val.ToString());
 		_uiLabel.text = num.ToString();
 	}

@@ -16,6 +16,15 @@ public class LabelPlayScore : BaseMonoObject
 		Count(0);
 	}
 
+	private void OnDestroy()
+	{
+		if(_elapNumCount != null)
+		{
+			Destroy(_elapNumCount.gameObject);
+			_elapNumCount = null;
+		}
+	}
+
 	public override void Reset()
 	{
 		Count(0);
