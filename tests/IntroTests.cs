@@ -84,6 +84,41 @@ public class IntroTests
     }
 
     [Fact]
+    public void AReservedAssetCallsBackOnceLoaded_BundlesLoadWithNoOneToTell_AFailedBundleShowsTheLoadingErrorAndStops()
+    {
+        Game game;
+        StringWriter output = Boot(NewData("intro"), out game);
+        try
+        {
+            Run(game, output, "wait 1");
+            int loaded = 0;
+            ResourceLoader.Instance.ReserveLoad("Datas/Prefabs/UI/Popup_Shop", () => loaded++);
+            Run(game, output, "wait 0.1");
+            Assert.Equal(1, loaded);
+
+            // Loaded again with no one to tell, as LoadInfo does: every bundle still loads.
+            foreach (AssetBundleInfo info in ResourceLoader.Instance.AssetBundleLIST.Values)
+                info._assetBundle = null;
+            new UnityEngine.GameObject("Loader").AddComponent<CoroutineObject>().StartCoroutine(ResourceLoader.Instance.LoadAssetBundle(null));
+            Run(game, output, "wait 0.5");
+            Assert.All(ResourceLoader.Instance.AssetBundleLIST.Values, info => Assert.NotNull(info._assetBundle));
+
+            var list = new System.Xml.XmlDocument();
+            list.LoadXml("<AssetBundleInfo><AssetBundleInfos><AssetBundle><Name>gone</Name><Path>gone</Path><Ver>1</Ver><BuildType>0</BuildType></AssetBundle></AssetBundleInfos><AssetInfos /></AssetBundleInfo>");
+            ResourceLoader.Instance.AssetBundleInfo(list);
+            PatchLoadScene patch = InstanceAvatar.Get<PatchLoadScene>();
+            patch.IsPatchComplete = false;
+            new UnityEngine.GameObject("Loader").AddComponent<CoroutineObject>().StartCoroutine(ResourceLoader.Instance.LoadAssetBundle(patch.ProgressInfo));
+            Assert.Contains(Msg(1210036), Run(game, output, "wait 0.5"));
+            Assert.False(patch.IsPatchComplete);
+        }
+        finally
+        {
+            Reset(null);
+        }
+    }
+
+    [Fact]
     public void NewerServerVersion_AsksToUpdate_OkOpensTheUpdateUrlAndQuits()
     {
         string data = Directory.CreateTempSubdirectory("minebreaker-intro-").FullName;

@@ -232,7 +232,7 @@ public class XmlBaseDoc
             savepath = savepath.Remove(idx);
         }
 
-        if (!Directory.Exists(savepath))
+        if (0 <= idx && !Directory.Exists(savepath))
         {
             Directory.CreateDirectory(savepath);
         }

@@ -63,6 +63,8 @@ public class SlLoadXml : MonoBehaviour
 			{
 				SlXmlMgr.Instance.AddTable(url, tab.text);	
 			}
+			assetBundle.Unload(false);
 		}
+		download.Dispose();
 	}
 }

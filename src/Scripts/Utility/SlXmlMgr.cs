@@ -213,6 +213,9 @@ public class SlXmlMgr
     public string GetStringByIndex(string tableName, string nodeName, int index)
     {
         tableName = tableName.ToLower();
+		if(!tables.ContainsKey(tableName))
+			return null;
+
         List<XmlNode> nodeList = tablesList[tableName];
         if (nodeList == null || nodeList.Count <= index)
             return null;

@@ -57,7 +57,10 @@ public class ResourceLoader : Singleton<ResourceLoader>
 	{
 		foreach (AssetBundleInfo info in AssetBundleLIST.Values)
 		{
-			info._assetBundle.Unload(false);
+			if (info._assetBundle != null)
+			{
+				info._assetBundle.Unload(false);
+			}
 		}
 	}
 
@@ -262,26 +265,38 @@ public class ResourceLoader : Singleton<ResourceLoader>
 					
 					string fileWritepath = Help.GetUrl(Help.ePathType.LOCAL) + strData + info._assetBundleName;
 
-					FileStream fs = File.Create(fileWritepath);
-					IAsyncResult ar = fs.BeginWrite(www.bytes, 0, www.bytes.Length, null, fs);
-					while (ar.IsCompleted == false)
+					using (FileStream fs = File.Create(fileWritepath))
 					{
-						yield return new WaitForSeconds(0.01f);
+						IAsyncResult ar = fs.BeginWrite(www.bytes, 0, www.bytes.Length, null, fs);
+						while (ar.IsCompleted == false)
+						{
+							yield return new WaitForSeconds(0.01f);
+						}
+						fs.EndWrite(ar);
 					}
-					fs.EndWrite(ar);
-					fs.Close();
 
 					PlayerPrefs.SetInt(strData + info._assetBundleName, (int)info._ver);
 				}
 
 				info._assetBundle = www.assetBundle;
-				www.Dispose();
 			}
+			www.Dispose();
 
-			callback("EndProgress", true);
+			if (callback != null)
+			{
+				callback("EndProgress", info._assetBundle != null);
+			}
 			www = null;
+			// 받지 못한 번들이 있으면 여기서 멈춤
+			if (info._assetBundle == null)
+			{
+				yield break;
+			}
 		}
-		callback("EndLoadAssetBundleInfo", true);
+		if (callback != null)
+		{
+			callback("EndLoadAssetBundleInfo", true);
+		}
 		yield return null;
 	}
 
@@ -377,7 +392,7 @@ public class ResourceLoader : Singleton<ResourceLoader>
 			return;
 		if (isContained == false)
 		{
-			_reqAssetLoadLIST.Add(path, null);
+			_reqAssetLoadLIST.Add(path, func);
 		}
 
 		if (isContainedCallback == false)
@@ -769,7 +784,7 @@ public class ResourceLoader : Singleton<ResourceLoader>
         if( resource == null )
         {
             resource = UnityEngine.Resources.Load(path);
-            _resourceObjects.Add(path, resource);
+            _resourceObjects[path] = resource;
         }
         return (T)GameObject.Instantiate(resource);
     }

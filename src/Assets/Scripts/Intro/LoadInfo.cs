@@ -26,7 +26,7 @@ public class LoadInfo : MonoBehaviour {
             Singleton<ResourceLoader>.Instance.LoadAssetBundleInfo();
 
             if (_isLoadAssetBundle)
-                StartCoroutine(Singleton<ResourceLoader>.Instance.LoadAssetBundle(null, string.Empty));
+                new GameObject("Coroutine").AddComponent<CoroutineObject>().StartCoroutine(Singleton<ResourceLoader>.Instance.LoadAssetBundle(null, string.Empty));
         }
 
 		Destroy (gameObject);		

@@ -98,6 +98,7 @@ public class PatchLoadScene : MonoBehaviour
             MsgBox mb = MsgBox.Create(uiErrorText, uiCam.transform);
             mb.OnOK = Quit;
         }
+        www.Dispose();
     }
 
     public void ProgressInfo(object[] objs)
@@ -114,7 +115,7 @@ public class PatchLoadScene : MonoBehaviour
                 break;
 
             case "EndProgress":
-                EndProgress(null);
+                EndProgress(objs[1]);
                 break;
 
             case "EndLoadAssetBundleInfo":
@@ -133,6 +134,12 @@ public class PatchLoadScene : MonoBehaviour
     {
         _curFileName = string.Empty;
         _curWWW = null;
+
+        if (false.Equals(o))
+        {
+            MsgBox mb = MsgBox.Create(SlXmlMgr.Instance.GetUIText(_errorMsgID), FindObjectOfType<UICamera>().transform);
+            mb.OnOK = Quit;
+        }
     }
 
     public void EndLoadAssetBundleInfo(object o)
