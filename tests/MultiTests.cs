@@ -69,7 +69,7 @@ public class MultiTests
         Assert.Contains("LabelMultiTimer=" + timer + " ", Run(game, output, "wait 5", "show"));
 
         Run(game, output, "peer {\"_msgName\":\"game end\",\"_packet\":1,\"_strJson\":\"3\"}", "wait 1", "click OK", "click OK", "wait 1");
-        Run(game, output, "click QuickMatch", "wait 1", "peer {\"_msgName\":\"ready\"}", "wait 1");
+        Assert.Contains("[google] waiting room", Run(game, output, "click QuickMatch", "wait 1", "peer {\"_msgName\":\"ready\"}", "wait 1"));
         Assert.Contains("LabelMultiTimer=59", Run(game, output, "show"));
         Run(game, output, "wait 62");
         Assert.Equal("StepWaitOtherUserEnd", Step());

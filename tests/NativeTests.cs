@@ -94,6 +94,10 @@ public class NativeTests
         var output = new StringWriter();
         var game = new Game(output);
         Scenes.Build(Scenes.AdsTest);
+        // No popup ad is ready before Init: the caller hears so.
+        bool? popup = null;
+        AdsMgr.Inst.ShowpopAds(shown => popup = shown);
+        Assert.False(popup);
         foreach (string command in new[] { "click CheckReadyVedio", "show", "click Init", "click ShowBannerAds", "click ShowVedioAds", "ad finish", "click ShowVedioAds", "ad skip",
                                            "wait 0.1", "click CheckReadyVedio", "click CheckReadyPoupAds", "show" })
             game.Command(command);

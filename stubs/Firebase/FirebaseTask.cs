@@ -52,3 +52,16 @@ namespace Firebase
         }
     }
 }
+
+namespace Firebase.Extensions
+{
+    // Stand-in for Firebase's TaskExtension: the continuation runs on the engine's thread, which for these tasks,
+    // done when returned, is at once.
+    public static class TaskExtension
+    {
+        public static Task ContinueWithOnMainThread<T>(this Task<T> task, Action<Task<T>> continuation)
+        {
+            return FirebaseTaskRun.Continue(() => continuation(task));
+        }
+    }
+}

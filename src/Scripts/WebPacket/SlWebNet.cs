@@ -67,22 +67,25 @@ public class SlWebNet : MonoBehaviour
                 break;
             }
 
+            webRequest.Dispose();
             webRequest = new WWW(fullUrl, byteArray, postHeader);
             yield return webRequest;
             
         }
         
-        if (dataFunc != null)
+        if (dataFunc != null && string.IsNullOrEmpty(webRequest.error))
         {
             try
             {
                 RenviliaLog.Log("recv : " + packetType + " " + webRequest.text);
                 dataFunc(webRequest.text);
             }
-            catch
+            catch (Exception e)
             {
+                RenviliaLog.LogE("recv fail : " + packetType + " " + e);
             }
             
         }
+        webRequest.Dispose();
     }
 }

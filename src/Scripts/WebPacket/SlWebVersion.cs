@@ -34,7 +34,7 @@ public struct respCurClientVer
     {
         string str = string.Empty;
         str += "result = " + result.ToString() + "\n";
-        str += "linkUrl = " + linkUrl.ToString() + "\n";
+        str += "linkUrl = " + linkUrl + "\n";
         str += "checkDt = " + checkDt.ToString() + "\n";
         str += "openDt = " + openDt.ToString() + "\n";
         str += "curVer = " + curVer.ToString() + "\n";

@@ -5,6 +5,7 @@ using Firebase.Database;
 using Firebase.Unity.Editor;
 using System;
 using Firebase.Auth;
+using Firebase.Extensions;
 
 public class emFirebaseDatabase : MonoSingleton<emFirebaseDatabase> {
     private FirebaseAuth _auth;
@@ -22,7 +23,7 @@ public class emFirebaseDatabase : MonoSingleton<emFirebaseDatabase> {
         _auth = FirebaseAuth.DefaultInstance;
 
         Credential credential = GoogleAuthProvider.GetCredential(idToken, accessToken);
-        _auth.SignInWithCredentialAsync(credential).ContinueWith(task => {
+        _auth.SignInWithCredentialAsync(credential).ContinueWithOnMainThread(task => {
             if (task.IsCompleted && !task.IsCanceled && !task.IsFaulted) {
                 Authcomplete( GameAuth.eAuthState.Success );
             } else {
@@ -68,7 +69,7 @@ public class emFirebaseDatabase : MonoSingleton<emFirebaseDatabase> {
             return;
         }
 
-        _dataBaseRef.Child(_saveFolders).Child(userID).GetValueAsync().ContinueWith(task => {
+        _dataBaseRef.Child(_saveFolders).Child(userID).GetValueAsync().ContinueWithOnMainThread(task => {
             if (task.IsCompleted && !task.IsCanceled && !task.IsFaulted) {
                 callback(task.Result.GetRawJsonValue());
             } else {

@@ -41,6 +41,7 @@ public class emGoogleRtmpListener : GooglePlayGames.BasicApi.Multiplayer.RealTim
 		_participants.Clear();
 
 		_isRoomReady =false;
+		_isShowingWaitingRoom = false;
 		_setupProgress = 0.0f;
 
 		_msg = string.Empty;
@@ -72,7 +73,8 @@ public class emGoogleRtmpListener : GooglePlayGames.BasicApi.Multiplayer.RealTim
 			MultiGameMsg msg = new MultiGameMsg();
 			msg._msgName = "multi exit";
 			
-			this.OnListener( Help.ConvertToByte(JsonUtility.ToJson(msg)) );
+			if (null != OnListener)
+				this.OnListener( Help.ConvertToByte(JsonUtility.ToJson(msg)) );
 		}
 		else if (null != OnListener)
 		{

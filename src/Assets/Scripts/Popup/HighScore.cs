@@ -78,14 +78,14 @@ public class HighScore : BaseInstance<HighScore>
             string[] usernameScore_ = entryInfo[0].Split(new char[] { '_' });
 
             string username = usernameScore_[1];
-            long score = int.Parse(entryInfo[1]);
+            long score = long.Parse(entryInfo[1]);
             int sprite = int.Parse(entryInfo[2]);
 
             _highScoresList[i] = new highscore(username, score, sprite);
-            UiRankSlot uiRankSlot = CreatePopupObject();
 
             if (i <= 300)
             {
+                UiRankSlot uiRankSlot = CreatePopupObject();
                 uiRankSlot._uiLabelNick.text = _highScoresList[i]._username.Split(new char[] { ',' })[0] + "";
                 uiRankSlot._uiLabelScore.text = _highScoresList[i]._score.ToString("N0");
                 uiRankSlot.Rank = int.Parse(entryInfo[5]) + 1;

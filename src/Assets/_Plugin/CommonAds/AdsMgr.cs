@@ -231,6 +231,10 @@ public class AdsMgr : MonoBehaviour
 
                     mgr.ShowAds(OnCompleteShowPopads);
                 }
+                else
+                {
+                    OnCompleteShowPopads(false);
+                }
             }
         }
         else
@@ -240,6 +244,10 @@ public class AdsMgr : MonoBehaviour
             if (mgr != null && mgr.IsReadyAds())
             {
                 mgr.ShowAds(OnCompleteShowPopads);
+            }
+            else
+            {
+                OnCompleteShowPopads(false);
             }
         }
     }

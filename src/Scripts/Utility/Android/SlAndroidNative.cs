@@ -80,7 +80,6 @@ public class SlAndroidNative : SlBaseNative
 			RenviliaLog.Log("GoStore Fail");
             AndroidJavaClass jUnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             m_currentActivity = jUnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-			return;
 		}
 		RenviliaLog.Log("market://details?id=com.examplegames.minebreaker");
 	    m_currentActivity.Call("goStore", "market://details?id=com.examplegames.minebreaker");

@@ -70,7 +70,7 @@ public struct respLoginAccount                  { public eServerResult result; p
         if (errorMsg != null) ret += "errorMsg = " + errorMsg.ToString() + "\n";
         if (userInfo != null) ret += "userInfo = " + userInfo.ToString() + "\n";
         if (accountInfo != null) ret += "accountInfo = " + accountInfo.ToString() + "\n";
-        for (int i = 0; i < listData.Length; ++i) ret += string.Format("{0}[{1}]={2}\n", "listData", i, listData[i]);
+        for (int i = 0; listData != null && i < listData.Length; ++i) ret += string.Format("{0}[{1}]={2}\n", "listData", i, listData[i]);
         return ret;
     }
     
