@@ -99,7 +99,8 @@ public class IntroTests
             // Loaded again with no one to tell, as LoadInfo does: every bundle still loads.
             foreach (AssetBundleInfo info in ResourceLoader.Instance.AssetBundleLIST.Values)
                 info._assetBundle = null;
-            new UnityEngine.GameObject("Loader").AddComponent<CoroutineObject>().StartCoroutine(ResourceLoader.Instance.LoadAssetBundle(null));
+            CoroutineObject loader = new UnityEngine.GameObject("Loader").AddComponent<CoroutineObject>();
+            loader.StartCoroutine(ResourceLoader.Instance.LoadAssetBundle(null));
             Run(game, output, "wait 0.5");
             Assert.All(ResourceLoader.Instance.AssetBundleLIST.Values, info => Assert.NotNull(info._assetBundle));
 
@@ -108,7 +109,7 @@ public class IntroTests
             ResourceLoader.Instance.AssetBundleInfo(list);
             PatchLoadScene patch = InstanceAvatar.Get<PatchLoadScene>();
             patch.IsPatchComplete = false;
-            new UnityEngine.GameObject("Loader").AddComponent<CoroutineObject>().StartCoroutine(ResourceLoader.Instance.LoadAssetBundle(patch.ProgressInfo));
+            loader.StartCoroutine(ResourceLoader.Instance.LoadAssetBundle(patch.ProgressInfo));
             Assert.Contains(Msg(1210036), Run(game, output, "wait 0.5"));
             Assert.False(patch.IsPatchComplete);
         }
