@@ -91,6 +91,7 @@ public class IntroTests
         try
         {
             Run(game, output, "wait 1");
+            ResourceLoader.Instance.ClearLoadedAssets();
             int loaded = 0;
             ResourceLoader.Instance.ReserveLoad("Datas/Prefabs/UI/Popup_Shop", () => loaded++);
             Run(game, output, "wait 0.1");
