@@ -6,9 +6,9 @@ public class WindowManager : MonoSingleton<WindowManager>
 {
 	public Static.function	callbackPause;
 	
-	protected List<global::BaseWindow> _msgBoxLIST = new List<global::BaseWindow>();
-	protected List<global::BaseWindow> _popupWindowLIST = new List<global::BaseWindow>();
-	protected List<global::BaseWindow> _windowLIST = new List<global::BaseWindow>();
+	protected List<BaseWindow> _msgBoxLIST = new List<BaseWindow>();
+	protected List<BaseWindow> _popupWindowLIST = new List<BaseWindow>();
+	protected List<BaseWindow> _windowLIST = new List<BaseWindow>();
 	
 	private Dictionary<object, string> _reqDisableEscObjects = new Dictionary<object, string>();
 	
@@ -96,7 +96,7 @@ public class WindowManager : MonoSingleton<WindowManager>
 		base.OnDestroy();
 	}
 	
-	protected global::BaseWindow GetFirstWindow (eWindowType type)
+	protected BaseWindow GetFirstWindow (eWindowType type)
 	{
 		switch (type)
 		{
@@ -112,7 +112,7 @@ public class WindowManager : MonoSingleton<WindowManager>
 	}
 	
 	// msg box
-	public void AddMsgBox (global::BaseWindow msgBox)
+	public void AddMsgBox (BaseWindow msgBox)
 	{
 		if (_msgBoxLIST.Contains(msgBox))
 			_msgBoxLIST.Remove(msgBox);
@@ -120,15 +120,15 @@ public class WindowManager : MonoSingleton<WindowManager>
 		_msgBoxLIST.Insert(0, msgBox);
 	}
 	
-	public void RemoveMsgBox (global::BaseWindow msgBox)
+	public void RemoveMsgBox (BaseWindow msgBox)
 	{
 		if (_msgBoxLIST.Contains(msgBox))
 			_msgBoxLIST.Remove(msgBox);
 	}
 	
-	public global::BaseWindow CloseMsgBox (bool close = false)
+	public BaseWindow CloseMsgBox (bool close = false)
 	{
-		global::BaseWindow window = null;
+		BaseWindow window = null;
 		
 		if (0 < _msgBoxLIST.Count)
 		{
@@ -153,7 +153,7 @@ public class WindowManager : MonoSingleton<WindowManager>
 	}
 	
 	// popup
-	public void AddPopupWindow (global::BaseWindow popupWIndow)
+	public void AddPopupWindow (BaseWindow popupWIndow)
 	{
 		if (_popupWindowLIST.Contains(popupWIndow))
 			_popupWindowLIST.Remove(popupWIndow);
@@ -161,7 +161,7 @@ public class WindowManager : MonoSingleton<WindowManager>
 		_popupWindowLIST.Insert(0, popupWIndow);
 	}
 	
-	public void RemovePopupWindow (global::BaseWindow popupWindow)
+	public void RemovePopupWindow (BaseWindow popupWindow)
 	{
 		if (_popupWindowLIST.Contains(popupWindow))
 			_popupWindowLIST.Remove(popupWindow);
@@ -190,7 +190,7 @@ public class WindowManager : MonoSingleton<WindowManager>
 	}
 
 	// window
-	public void AddWindow (global::BaseWindow win)
+	public void AddWindow (BaseWindow win)
 	{
 		if (_windowLIST.Contains(win))
 			_windowLIST.Remove(win);
@@ -198,15 +198,15 @@ public class WindowManager : MonoSingleton<WindowManager>
 		_windowLIST.Insert(0, win);
 	}
 
-	public void RemoveWindow (global::BaseWindow win)
+	public void RemoveWindow (BaseWindow win)
 	{
 		if (_windowLIST.Contains(win))
 			_windowLIST.Remove(win);
 	}
 
-	public global::BaseWindow CloseWindow (bool close = false)
+	public BaseWindow CloseWindow (bool close = false)
 	{
-		global::BaseWindow window = null;
+		BaseWindow window = null;
 		
 		if (0 < _windowLIST.Count)
 		{
@@ -264,19 +264,19 @@ public class WindowManager : MonoSingleton<WindowManager>
 	{
 		while (0 < _msgBoxLIST.Count)
 		{
-			global::BaseWindow window = _msgBoxLIST[0];
+			BaseWindow window = _msgBoxLIST[0];
 			window.OnRemove();
 		}
 		
 		while (0 < _popupWindowLIST.Count)
 		{
-			global::BaseWindow window = _popupWindowLIST[0];
+			BaseWindow window = _popupWindowLIST[0];
 			window.OnRemove();
 		}
 		
 		while (0 < _windowLIST.Count)
 		{
-			global::BaseWindow window = _windowLIST[0];
+			BaseWindow window = _windowLIST[0];
 			window.OnRemove();
 		}
 	}
