@@ -121,10 +121,10 @@ public class BrickRainbowBomb : Brick
 	{
 		Vector3 target = (Vector3)o;
 		_activeEffects.Remove(target);
-		float gourndZ = BaseInstance<StageManager>.Instance._lineCastEnd.position.z;
+		float groundZ = BaseInstance<StageManager>.Instance._lineCastEnd.position.z;
 		float objectSizeY = Singleton<XmlManager>.Instance.GetXml("StringData", string.Empty).GetInt("FieldObjectSizeY", Static._data);
 		Vector3 end = target;
-		end.z = gourndZ;
+		end.z = groundZ;
 		RaycastHit hitResult = new RaycastHit();
 		if (Physics.Raycast(target, (end - target).normalized, out hitResult, (end - target).magnitude, 256))
 		{

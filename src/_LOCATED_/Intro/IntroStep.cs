@@ -94,7 +94,7 @@ public class StepIntroGoogle : IntroStep
     public void GoogleLogin()
     {
         RenviliaLog.Log(MonoSingleton<MCGoogle>.Instance);
-        MonoSingleton<MCGoogle>.Instance.SingIn(new MCGoogle.CallBackSignIn(SingIn));
+        MonoSingleton<MCGoogle>.Instance.SignIn(new MCGoogle.CallBackSignIn(SingIn));
     }
     
     protected void SingIn(bool success, string msg)

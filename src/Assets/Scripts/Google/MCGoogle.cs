@@ -30,7 +30,7 @@ public class MCGoogle : MonoSingleton<MCGoogle>
         return MonoSingleton<MCGoogle>.Instance;
     }
 
-    public void SingIn(CallBackSignIn callback)
+    public void SignIn(CallBackSignIn callback)
     {
         PlayGamesPlatform.Instance.Authenticate((success, msg) => callback(success, msg));
     }

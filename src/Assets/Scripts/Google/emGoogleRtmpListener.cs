@@ -13,7 +13,7 @@ public class emGoogleRtmpListener : GooglePlayGames.BasicApi.Multiplayer.RealTim
 
 	
 	protected bool						_isShowingWaitingRoom;
-	public bool IsRoonReady
+	public bool IsRoomReady
 	{
 		get { return _isRoomReady; }
 	}

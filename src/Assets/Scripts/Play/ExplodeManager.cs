@@ -105,7 +105,7 @@ public class ExplodeManager : BaseManager<ExplodeManager>
         switch ((eExplodeState)_explodeState)
         {
             case eExplodeState.None:
-                GenearteCreateTime();
+                GenerateCreateTime();
                 _explodeState = (int)eExplodeState.Walk;
                 _nextState = (int)eExplodeState.Walk;
 
@@ -150,7 +150,7 @@ public class ExplodeManager : BaseManager<ExplodeManager>
             GameObject.Destroy(_explodeObject.gameObject);
 
             _explodeObject = null;
-            GenearteCreateTime();
+            GenerateCreateTime();
 
             _explodeCharacter.OnState("patrol");
             _explodeState = (int)eExplodeState.Walk;
@@ -190,7 +190,7 @@ public class ExplodeManager : BaseManager<ExplodeManager>
         return Singleton<XmlManager>.Instance.GetXml("ExplodeManager", string.Empty);
     }
 
-    protected void GenearteCreateTime()
+    protected void GenerateCreateTime()
     {
         XmlBaseDoc xml = GetXml();
 
@@ -268,7 +268,7 @@ public class ExplodeManager : BaseManager<ExplodeManager>
             --_remainHunterCount;
         }
 
-        GenearteCreateTime();
+        GenerateCreateTime();
     }
 
     protected void ObjectScroll()

@@ -68,12 +68,12 @@ public class WindowManager : MonoSingleton<WindowManager>
 			}
 			else
 			{
-				LogDiableState();
+				LogDisableState();
 			}
 		}
 	}
 	
-	protected void LogDiableState()
+	protected void LogDisableState()
 	{
 		foreach (object key in _reqDisableEscObjects.Keys)
 		{
@@ -153,12 +153,12 @@ public class WindowManager : MonoSingleton<WindowManager>
 	}
 	
 	// popup
-	public void AddPopupWindow (BaseWindow popupWIndow)
+	public void AddPopupWindow (BaseWindow popupWindow)
 	{
-		if (_popupWindowLIST.Contains(popupWIndow))
-			_popupWindowLIST.Remove(popupWIndow);
+		if (_popupWindowLIST.Contains(popupWindow))
+			_popupWindowLIST.Remove(popupWindow);
 		
-		_popupWindowLIST.Insert(0, popupWIndow);
+		_popupWindowLIST.Insert(0, popupWindow);
 	}
 	
 	public void RemovePopupWindow (BaseWindow popupWindow)
