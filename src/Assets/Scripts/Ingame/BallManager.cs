@@ -169,7 +169,7 @@ public class BallManager : BaseManager<BallManager>
 
 		AddActiveBall(ball);
 
-		return ball as Ball;
+		return ball;
 	}
 
 	public void AddActiveBall(Ball ball)

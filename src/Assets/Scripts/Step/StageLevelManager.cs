@@ -13,7 +13,7 @@ public class StageLevelManager : BaseManager<StageLevelManager>
 
         public int GetInt(string objectName, string keyName)
         {
-            int result = (int)0;
+            int result = 0;
             if (objectList.ContainsKey(objectName) == false)
                 return result;
 

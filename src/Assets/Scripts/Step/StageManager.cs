@@ -172,8 +172,8 @@ public class StageManager : BaseManager<StageManager>
     public void ExchangeBallSpeed(UIToggle toggle)
     {
         if (toggle != null)
-            MonoSingleton<GameInfo>.Instance.BallSpeedRate = (toggle.value ? (float)2f : (float)1f);
+            MonoSingleton<GameInfo>.Instance.BallSpeedRate = (toggle.value ? 2f : 1f);
         else
-            MonoSingleton<GameInfo>.Instance.BallSpeedRate = (float)1f;
+            MonoSingleton<GameInfo>.Instance.BallSpeedRate = 1f;
     }
 }

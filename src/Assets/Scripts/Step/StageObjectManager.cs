@@ -17,7 +17,7 @@ public class StageObjectManager : BaseManager<StageObjectManager>
         get { return _activeObjects.ToArray(); }
     }
     protected List<GameObject> _createItemObjects = new List<GameObject>();
-    protected float _moveLength = (float)150;
+    protected float _moveLength = 150f;
 
     // reserve object
     [Serializable]
@@ -101,10 +101,10 @@ public class StageObjectManager : BaseManager<StageObjectManager>
     }
     public void CreateObject(int stageId)
     {
-		List<GameObject> positions = _objectStartPositions.ToList<GameObject>();
+		List<GameObject> positions = _objectStartPositions.ToList();
 
-        float min = (float)1;
-        float max = (float)100;
+        float min = 1f;
+        float max = 100f;
 
         XmlBaseDoc doc = Singleton<XmlManager>.Instance.GetXml("ObjectInfo");
         StageLevelManager.StageLevelInfo info = BaseInstance<StageLevelManager>.Instance.CurrStageLvInfo(stageId);
@@ -144,7 +144,7 @@ public class StageObjectManager : BaseManager<StageObjectManager>
 
 		        FieldObject fobj = CreateObject(objectName, RandomPosPoint.transform.position, int.Parse(RandomPosPoint.name), 0);
 		        if (fobj != null)
-			        fobj.Size = (int)size;
+			        fobj.Size = size;
 	        }
 	        if (0 == positions.Count)
 		        break;

@@ -50,7 +50,7 @@ public class PatchLoadScene : MonoBehaviour
         if (_uiSlider != null)
             _uiSlider.value = _curWWW.progress;
 
-        string progress = ((int)(((float)_curWWW.progress) * 100)).ToString();
+        string progress = ((int)(_curWWW.progress * 100)).ToString();
         if (_uiLabelLoadPercentage != null && (_uiLabelLoadPercentage.text != progress))                
             _uiLabelLoadPercentage.text = progress + "%";
 
