@@ -75,9 +75,9 @@ public class HighScore : BaseInstance<HighScore>
         {
             string[] entryInfo = entries[i].Split(new char[] { '|' });
 
-            string[] usernameScore_ = entryInfo[0].Split(new char[] { '_' });
+            string[] nameParts = entryInfo[0].Split(new char[] { '_' });
 
-            string username = usernameScore_[1];
+            string username = nameParts[1];
             long score = long.Parse(entryInfo[1]);
             int sprite = int.Parse(entryInfo[2]);
 
@@ -98,7 +98,7 @@ public class HighScore : BaseInstance<HighScore>
     void MyScore( string strMyInfo )
     {
         RenviliaLog.Log("MyScore : " + strMyInfo);
-        string[] usernameScore_ = strMyInfo.Split(new char[] { '|' });
+        string[] entryInfo = strMyInfo.Split(new char[] { '|' });
 
         _myRank._uiLabelNick.text = MonoSingleton<GameInfo>.Instance.gameData._nick;
         _myRank.Nation = MonoSingleton<GameInfo>.Instance.gameData._nation;
@@ -112,9 +112,9 @@ public class HighScore : BaseInstance<HighScore>
             return;
         }
 
-        if (5 < usernameScore_.Length)
+        if (5 < entryInfo.Length)
         {
-            string rankStr = usernameScore_[5];
+            string rankStr = entryInfo[5];
             if (!string.IsNullOrEmpty(rankStr))
             {
                 int currRank = int.Parse(rankStr) + 1;
@@ -143,10 +143,10 @@ public struct highscore
     public long _score;
     public int _sprite;
 
-    public highscore(string _username_, long _score_, int _sprite_)
+    public highscore(string username, long score, int sprite)
     {
-        _username = _username_;
-        _score = _score_;
-        _sprite = _sprite_;
+        _username = username;
+        _score = score;
+        _sprite = sprite;
     }
 }

@@ -12,10 +12,10 @@ public class UiRankSlot : BaseMonoObject
     {
         set
         {
-            eNation eNation = (eNation)value;
+            eNation nation = (eNation)value;
             string baseName = "ui_icon_nation_";
-            string atlasName = baseName + eNation.ToString().ToLower();
-            _uiSpriteNation.spriteName = atlasName;
+            string spriteName = baseName + nation.ToString().ToLower();
+            _uiSpriteNation.spriteName = spriteName;
         }
     }
 

@@ -40,7 +40,7 @@ public class UploadNewHighScore : MonoBehaviour
             return;
 
         GameObject go = new GameObject();
-        UploadNewHighScore d = go.AddComponent<UploadNewHighScore>();
-        d.Send(userName, score, nationIndex);
+        UploadNewHighScore upload = go.AddComponent<UploadNewHighScore>();
+        upload.Send(userName, score, nationIndex);
     }
 }
