@@ -295,15 +295,15 @@ public class Ball : BaseMonoObject
 		_getBall = 1;
 		transform.position = start;
 
-		Vector3 base1 = BaseInstance<BallManager>.Instance.ShotPos;
-		base1.x = UnityEngine.Random.Range(_rangeLeft, _rangeRight);
-		base1.z = transform.position.z;
+		Vector3 target = BaseInstance<BallManager>.Instance.ShotPos;
+		target.x = UnityEngine.Random.Range(_rangeLeft, _rangeRight);
+		target.z = transform.position.z;
 
 		OnAct(false);
 		OnSprite(true);
 
 		// 충돌할 땅의 위치를 찾아내서 2차 베지어로 떨어트린다.
-		RaycastHit[] hits = BlickRaycast.SphereCastAll(start, 1f, (base1 - start).normalized, 2000f, 8);
+		RaycastHit[] hits = BlickRaycast.SphereCastAll(start, 1f, (target - start).normalized, 2000f, 8);
 		foreach (RaycastHit hit in hits)
 		{
 			if (hit.collider.tag == "floor")

@@ -43,7 +43,7 @@ public class BrickRainbowBomb : Brick
 		{
 			Collider thisCol = GetComponentInChildren<Collider>();
 			float targetZ = BaseInstance<StageManager>.Instance._lineCastEnd.position.z;
-			float boltSpeed = Singleton<XmlManager>.Instance.GetXml("StringData", string.Empty).GetInt("FieldObjectSizeY", Static._data);
+			float objectSizeY = Singleton<XmlManager>.Instance.GetXml("StringData", string.Empty).GetInt("FieldObjectSizeY", Static._data);
 
 			while (0 < _boltTargetStartPositions.Count)
 			{

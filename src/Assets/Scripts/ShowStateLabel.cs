@@ -122,16 +122,16 @@ public class ShowStateLabel : MonoBehaviour {
 			string path = Singleton<XmlManager>.Instance.GetXml("AssetPath", string.Empty).GetString(poolName, Static._data);
 			go = Singleton<ResourceLoader>.Instance.GetAsset<GameObject>(path, true);
 			BaseInstance<ShowStateLabelParent>.Instance.SetShowLabelParent(go.transform);
-			ShowStateLabel label2 = go.GetComponent<ShowStateLabel>();
-			label2._showStateName = poolName;
-			label2.transform.position = start;
-			label2.Show(stateName, label);
+			ShowStateLabel stateLabel = go.GetComponent<ShowStateLabel>();
+			stateLabel._showStateName = poolName;
+			stateLabel.transform.position = start;
+			stateLabel.Show(stateName, label);
 		}
 		else
 		{
-			ShowStateLabel label2 = go.GetComponent<ShowStateLabel>();
-			label2.transform.position = start;
-			label2.Show(stateName, label);
+			ShowStateLabel stateLabel = go.GetComponent<ShowStateLabel>();
+			stateLabel.transform.position = start;
+			stateLabel.Show(stateName, label);
 		}
 	}
 
@@ -144,16 +144,16 @@ public class ShowStateLabel : MonoBehaviour {
 			string path = Singleton<XmlManager>.Instance.GetXml("AssetPath", string.Empty).GetString(poolName, Static._data);
 			go = Singleton<ResourceLoader>.Instance.GetAsset<GameObject>(path, true);
 			BaseInstance<ShowStateLabelParent>.Instance.SetShowParent(go.transform);
-			ShowStateLabel label2 = go.GetComponent<ShowStateLabel>();
-			label2._showStateName = poolName;
-			label2.transform.position = start;
-			label2.Show(stateName, label);
+			ShowStateLabel stateLabel = go.GetComponent<ShowStateLabel>();
+			stateLabel._showStateName = poolName;
+			stateLabel.transform.position = start;
+			stateLabel.Show(stateName, label);
 		}
 		else
 		{
-			ShowStateLabel label2 = go.GetComponent<ShowStateLabel>();
-			label2.transform.position = start;
-			label2.Show(stateName, label);
+			ShowStateLabel stateLabel = go.GetComponent<ShowStateLabel>();
+			stateLabel.transform.position = start;
+			stateLabel.Show(stateName, label);
 		}
 	}
 
@@ -166,16 +166,16 @@ public class ShowStateLabel : MonoBehaviour {
 			string path = Singleton<XmlManager>.Instance.GetXml("AssetPath", string.Empty).GetString(poolName, Static._data);
 			go = Singleton<ResourceLoader>.Instance.GetAsset<GameObject>(path, true);
 			BaseInstance<ShowStateLabelParent>.Instance.SetChainKillParent(go.transform);
-			ShowStateLabel label2 = go.GetComponent<ShowStateLabel>();
-			label2._showStateName = poolName;
-			label2.transform.position = start;
-			label2.Show(stateName, label);
+			ShowStateLabel stateLabel = go.GetComponent<ShowStateLabel>();
+			stateLabel._showStateName = poolName;
+			stateLabel.transform.position = start;
+			stateLabel.Show(stateName, label);
 		}
 		else
 		{
-			ShowStateLabel label2 = go.GetComponent<ShowStateLabel>();
-			label2.transform.position = start;
-			label2.Show(stateName, label);
+			ShowStateLabel stateLabel = go.GetComponent<ShowStateLabel>();
+			stateLabel.transform.position = start;
+			stateLabel.Show(stateName, label);
 		}
 	}
 }

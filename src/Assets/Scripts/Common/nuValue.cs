@@ -56,14 +56,14 @@ public struct nuValue {
     }
 
     public void GetForward(string unit) {
-        string nexUnit = NextUnit(unit);
-        long nex = GetNum(nexUnit);
-        if (0 == nex) {
-            nex = 1000;
-            GetForward(nexUnit);
+        string nextUnit = NextUnit(unit);
+        long nextNum = GetNum(nextUnit);
+        if (0 == nextNum) {
+            nextNum = 1000;
+            GetForward(nextUnit);
         }
-        nex--;
-        SetNum(nexUnit, nex);
+        nextNum--;
+        SetNum(nextUnit, nextNum);
     }
 
     public long GetNum(string unit) {

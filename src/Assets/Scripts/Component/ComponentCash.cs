@@ -54,11 +54,11 @@ public class ComponentCash : ObjectComponent {
 	{
 		for(int i = 0; i < _cashSizes.Length; i++)
 		{
-			int tempCashSize = cash / _cashSizes[i];
-            cash -= _cashSizes[i] * tempCashSize;
-            if (0 != tempCashSize)
+			int count = cash / _cashSizes[i];
+            cash -= _cashSizes[i] * count;
+            if (0 != count)
 			{
-				CreateCash(comp, wPos, tempCashSize, _cashSizes[i]);
+				CreateCash(comp, wPos, count, _cashSizes[i]);
 			}
 		}
 	}

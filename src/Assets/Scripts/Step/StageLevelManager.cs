@@ -19,11 +19,11 @@ public class StageLevelManager : BaseManager<StageLevelManager>
 
             foreach(string value in objectList[objectName])
             {
-                string[] temp1 = value.Split(':');
-                if (temp1[0] == keyName)
+                string[] keyValue = value.Split(':');
+                if (keyValue[0] == keyName)
                 {
-                    string[] temp2 = temp1[1].Split(',');
-                    result = Random.Range(int.Parse(temp2[0]), int.Parse(temp2[1]));
+                    string[] range = keyValue[1].Split(',');
+                    result = Random.Range(int.Parse(range[0]), int.Parse(range[1]));
                     break;
                 }
             }
@@ -37,11 +37,11 @@ public class StageLevelManager : BaseManager<StageLevelManager>
 
             foreach(string value in objectList[objectName])
             {
-                string[] temp1 = value.Split(':');
-                if (temp1[0] == keyName)
+                string[] keyValue = value.Split(':');
+                if (keyValue[0] == keyName)
                 {
-                    string[] temp2 = temp1[1].Split(',');
-                    result = Random.Range(float.Parse(temp2[0]), float.Parse(temp2[1]));
+                    string[] range = keyValue[1].Split(',');
+                    result = Random.Range(float.Parse(range[0]), float.Parse(range[1]));
                     break;
                 }
             }
@@ -54,10 +54,10 @@ public class StageLevelManager : BaseManager<StageLevelManager>
 
             foreach(string value in objectList[objectName])
             {
-                string[] temp1 = value.Split(':');
-                if (temp1[0] == keyName)
+                string[] keyValue = value.Split(':');
+                if (keyValue[0] == keyName)
                 {
-                    return temp1[1];
+                    return keyValue[1];
                 }
             }
             return string.Empty;

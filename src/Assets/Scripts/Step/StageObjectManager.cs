@@ -41,17 +41,17 @@ public class StageObjectManager : BaseManager<StageObjectManager>
 
     public override void OnUpdate()
     {
-        foreach(ReserveObjData objectName in _reservedCoinObjects)
+        foreach(ReserveObjData reserved in _reservedCoinObjects)
         {
-            if (0 >= objectName._wantCount - objectName._currCount)
+            if (0 >= reserved._wantCount - reserved._currCount)
                 continue;
 
-            ++objectName._currCount;
+            ++reserved._currCount;
 
             // coin
-            string coinpath = Singleton<XmlManager>.Instance.GetXml("ObjectInfo").GetString(objectName._assetName, "Path");
+            string coinpath = Singleton<XmlManager>.Instance.GetXml("ObjectInfo").GetString(reserved._assetName, "Path");
             GameObject coin = Singleton<ResourceLoader>.Instance.GetAsset<GameObject>(coinpath);
-            coin.name = objectName._objectName;
+            coin.name = reserved._objectName;
 
             BaseMonoObject baseObj = coin.GetComponent<BaseMonoObject>();
             if (baseObj != null)
@@ -61,9 +61,9 @@ public class StageObjectManager : BaseManager<StageObjectManager>
             RemoveObject(coin);
         }
         // damage
-        foreach (ReserveObjData stateName in _reservedDamageObjects)
+        foreach (ReserveObjData reserved in _reservedDamageObjects)
         {
-            if (0 >= stateName._wantCount - stateName._currCount)
+            if (0 >= reserved._wantCount - reserved._currCount)
                 continue;
 
             string ssl_path = Singleton<XmlManager>.Instance.GetXml("AssetPath").GetString(_showStateLabelName, Static._data);
@@ -74,7 +74,7 @@ public class StageObjectManager : BaseManager<StageObjectManager>
             ssl.ShowStateName = _showStateLabelName;
             ssl.Complete();
 
-            ++stateName._currCount;
+            ++reserved._currCount;
         }
     }
     public override void Init()
@@ -290,8 +290,8 @@ public class StageObjectManager : BaseManager<StageObjectManager>
 
             new_parent.name = "Panel " + child.name + " " + list.Count;
 
-            UIPanel g = new_parent.AddComponent<UIPanel>();
-            g.depth = depth;
+            UIPanel panel = new_parent.AddComponent<UIPanel>();
+            panel.depth = depth;
 
         }
 
@@ -306,8 +306,8 @@ public class StageObjectManager : BaseManager<StageObjectManager>
 
             new_parent.name = "Panel " + child.name + " " + list.Count;
 
-            UIPanel g = new_parent.AddComponent<UIPanel>();
-            g.depth = depth;
+            UIPanel panel = new_parent.AddComponent<UIPanel>();
+            panel.depth = depth;
 
             parent = new_parent.transform;
         }
