@@ -59,7 +59,7 @@ public struct nuValue {
         string nextUnit = NextUnit(unit);
         long nextNum = GetNum(nextUnit);
         if (0 == nextNum) {
-            nextNum = 1000;
+            nextNum = _max;
             GetForward(nextUnit);
         }
         nextNum--;
