@@ -113,42 +113,42 @@ public struct nuValue {
     }
 
     static public bool operator <=(nuValue l, nuValue r) {
-        bool t = false;
+        bool result = false;
 
         if (l._values.Count < r._values.Count) {
-            t = true;
+            result = true;
         } else if (l._values.Count == r._values.Count) {
-            t = true;
+            result = true;
             for (int i = l._values.Count - 1; 0 <= i; i--) {
                 if (l._values[i] < r._values[i]) {
-                    t = true;
+                    result = true;
                     break;
                 } else if (l._values[i] > r._values[i]) {
-                    t = false;
+                    result = false;
                     break;
                 }
             }
         }
 
-        return t;
+        return result;
     }
 
     static public bool operator >=(nuValue l, nuValue r) {
-        bool t = false;
+        bool result = false;
 
         if (l._values.Count > r._values.Count) {
-            t = true;
+            result = true;
         } else if (l._values.Count == r._values.Count) {
             int i = l._values.Count - 1;
             while (0 < i && l._values[i] == r._values[i]) {
                 i--;
             }
             if(l._values[i] >= r._values[i]) {
-                t = true;
+                result = true;
             }
         }
 
-        return t;
+        return result;
     }
 
     static public nuValue operator +(nuValue l, nuValue r) {
@@ -226,28 +226,28 @@ public struct nuValue {
 
     public override string ToString() {
         int i = _values.Count - 1;
-        string temp = 0 < _sign ? string.Empty : "-"; 
+        string text = 0 < _sign ? string.Empty : "-"; 
 
         string unit = unitStringLIST[i];
-        temp += _values[i];
+        text += _values[i];
 
         if (0 <= --i) {
-            temp += "." + ((int)((_values[i] / 1000f) * 10)).ToString();
+            text += "." + ((int)((_values[i] / 1000f) * 10)).ToString();
         }
 
-        temp += unit;
+        text += unit;
 
-        return temp;
+        return text;
     }
 
     public string ToStringAll() {
-        string temp = 0 < _sign ? string.Empty : "-"; ;
+        string text = 0 < _sign ? string.Empty : "-"; ;
 
         for (int i = _values.Count - 1; 0 <= i; i--) {
             string unit = unitStringLIST[i];
-            temp += _values[i] + unit;
+            text += _values[i] + unit;
         }
 
-        return temp;
+        return text;
     }
 }
