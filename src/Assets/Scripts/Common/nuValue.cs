@@ -241,7 +241,7 @@ public struct nuValue {
     }
 
     public string ToStringAll() {
-        string text = 0 < _sign ? string.Empty : "-"; ;
+        string text = 0 < _sign ? string.Empty : "-";
 
         for (int i = _values.Count - 1; 0 <= i; i--) {
             string unit = unitStringLIST[i];
