@@ -16,10 +16,10 @@ public class BGMMain : BGM<BGMMain>
     public override void Init()
     {
         if (null == _audioSource)
-            _audioSource = base.GetComponent<AudioSource>();
+            _audioSource = GetComponent<AudioSource>();
 
         if (null == _audioSource)
-            _audioSource = base.gameObject.AddComponent<AudioSource>();
+            _audioSource = gameObject.AddComponent<AudioSource>();
 
         _audioSource.loop = true;
 

@@ -17,7 +17,7 @@ public class LabelMultiTimer : BaseMonoObject
             if (MonoSingleton<GameInfo>.Instance.MultiGameTime <= 0.0f)
             {
                 BaseInstance<StageManager>.Instance.MultiGameEnd();
-                base.enabled = false;
+                enabled = false;
             }
         }
 
@@ -32,11 +32,11 @@ public class LabelMultiTimer : BaseMonoObject
     {
         get
         {
-            return base.enabled;
+            return enabled;
         }
         set
         {
-            base.enabled = value;
+            enabled = value;
         }
     }
 
