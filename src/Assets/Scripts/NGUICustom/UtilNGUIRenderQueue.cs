@@ -42,7 +42,7 @@ public class UtilNGUIRenderQueue : MonoBehaviour {
 		foreach(GameObject obj in targets) {
 			Renderer[] rs = obj.GetComponentsInChildren<Renderer>();
 			foreach(Renderer r in rs) {
-				r.sharedMaterial = (Material)(UnityEngine.Object.Instantiate( r.sharedMaterial ));
+				r.sharedMaterial = UnityEngine.Object.Instantiate( r.sharedMaterial );
 				r.sharedMaterial.renderQueue = q + _renderQueue;
 			}
 		}		

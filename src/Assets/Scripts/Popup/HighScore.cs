@@ -129,7 +129,7 @@ public class HighScore : BaseInstance<HighScore>
 
     protected UiRankSlot CreatePopupObject()
     {
-        GameObject uiObj = GameObject.Instantiate(_orgObj.gameObject) as GameObject;
+        GameObject uiObj = GameObject.Instantiate(_orgObj.gameObject);
         uiObj.SetActive(true);
         Help.SetParent(uiObj.transform, _uiGrid.transform, Help.eSetAttachType.INIT);
 

@@ -44,7 +44,7 @@ public class TextureScroll : BaseMonoObject
 			if(_mat != _targetRenderer.sharedMaterial)
 			{
 				Remove();
-				_mat = Instantiate(_targetRenderer.sharedMaterial) as Material;
+				_mat = Instantiate(_targetRenderer.sharedMaterial);
 				_targetRenderer.sharedMaterial = _mat;
 			}
 		}
