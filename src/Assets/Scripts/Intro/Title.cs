@@ -54,10 +54,10 @@ public class Title : LoadInfo
 
     protected void LoadSetupFromXml()
     {
-        TextAsset csv = Singleton<ResourceLoader>.Instance.LoadFromResource<TextAsset>("Xml/xml_IntroSetup");
+        TextAsset setupData = Singleton<ResourceLoader>.Instance.LoadFromResource<TextAsset>("Xml/xml_IntroSetup");
 
         XmlBaseDoc xmlBaseDoc = new XmlBaseDoc();
-        xmlBaseDoc.LoadXmlFromText(csv.text);
+        xmlBaseDoc.LoadXmlFromText(setupData.text);
 
         string root = "Data";
         string playWork = xmlBaseDoc.GetString("playwork", root).ToLower();
