@@ -1,5 +1,4 @@
 using System;
-using SfEvent;
 using UnityEngine;
 
 [Serializable]

@@ -1,4 +1,3 @@
-using SfEvent;
 using UnityEngine;
 
 public class SlWebItem : SlWebNet
