@@ -23,7 +23,7 @@ public class AdsMgr : MonoBehaviour
         {
             if (!_inst)
             {
-                GameObject obj = (GameObject)Singleton<ResourceLoader>.Instance.LoadFromResource<GameObject>("AdsMgr");
+                GameObject obj = Singleton<ResourceLoader>.Instance.LoadFromResource<GameObject>("AdsMgr");
                 _inst = obj.GetComponent<AdsMgr>();
             }
             return _inst;

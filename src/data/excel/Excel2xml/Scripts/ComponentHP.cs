@@ -13,7 +13,7 @@ public class ComponentHP : ObjectComponent
 	{
 		// 체력 정보 
 		StageLevelManager.StageLevelInfo info = BaseInstance<StageLevelManager>.Instance.stageLvInfo;
-		float fMaxHP = (float)MonoSingleton<GameInfo>.Instance.StageLevel * info.GetFloat( Parent.name, "hp" );
+		float fMaxHP = MonoSingleton<GameInfo>.Instance.StageLevel * info.GetFloat( Parent.name, "hp" );
 		Parent.SetAttributeValue( eObjectAttribute.maxhp, fMaxHP );
 		Parent.SetAttributeValue( eObjectAttribute.hp, fMaxHP );
 	}

@@ -307,7 +307,7 @@ public class FieldObject : BaseMonoObject
 		{	
 			// 점수 = 체력 + ( 체력 * ( 1 < 콤보 ? ( 콤보 - 1 ) * 0.1f : 0 ) )
 			float fScore = comp.Value<float>();
-			long point = (long)fScore + (long)( fScore * ( 1L < MonoSingleton<GameInfo>.Instance.ChainCrush ? ( (float)MonoSingleton<GameInfo>.Instance.ChainCrush - 1f ) * 0.1f : 0f ) );
+			long point = (long)fScore + (long)( fScore * ( 1L < MonoSingleton<GameInfo>.Instance.ChainCrush ? ( MonoSingleton<GameInfo>.Instance.ChainCrush - 1f ) * 0.1f : 0f ) );
 			MonoSingleton<GameInfo>.Instance.PlayScore += point;
 			
 			if ( MonoSingleton<GameInfo>.Instance.IsMultiPlaying )
