@@ -234,7 +234,7 @@ public class FieldObject : BaseMonoObject
 		BaseInstance<EventCountManager>.Instance.RemoveLock( this );
 		
 		// 이동이 다 완료 되면?
-		int moveCounter = Singleton<XmlManager>.Instance.GetXml( "StringData" ).GetInt( "FieldObjectMoveCount", "Data" );
+		int moveCounter = Singleton<XmlManager>.Instance.GetXml( "StringData" ).GetInt( "FieldObjectMoveCount", Static._data );
 		if ( moveCounter <= _pt.y )
 		{ 
 			if ( null != GetAttribute( eObjectAttribute.gamefail ) && MonoSingleton<GameInfo>.Instance._progress != eStageProgress.end )
