@@ -73,14 +73,12 @@ public class Character : BaseMonoObject
 
     public virtual void OnState(object o)
     {
-        var s = o as string;
-        _fsmMgr.SetState(s);
+        _fsmMgr.SetState(o as string);
     }
 
     public virtual void OnSound(object o)
     {
-        var s = o as string;
-        BaseInstance<SoundManager>.Instance.PlayEffectSound(s, 1.0f);
+        BaseInstance<SoundManager>.Instance.PlayEffectSound(o as string, 1.0f);
     }
 
     public virtual void OnEffect(object o)

@@ -770,8 +770,7 @@ public class ResourceLoader : Singleton<ResourceLoader>
 
             if(compareFileName.ToLower() == fileName)
             {
-                string resultPath = file.Replace(removeDir, string.Empty);
-                return resultPath;
+                return file.Replace(removeDir, string.Empty);
             }
         }
 

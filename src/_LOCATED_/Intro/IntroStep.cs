@@ -34,8 +34,7 @@ public class StepGameDataLoad : IntroStep
 
         if (o != null)
         {
-            string str = (string)o;
-            MonoSingleton<GameInfo>.Instance.Load(str);
+            MonoSingleton<GameInfo>.Instance.Load((string)o);
         }
         else
         {

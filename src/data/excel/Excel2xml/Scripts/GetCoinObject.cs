@@ -146,8 +146,7 @@ public class GetCoinObject : FieldObject
 	//-------------------------------------------------------------------------------------------------
 	public int GetObjectCount()
 	{
-		int coin = GetAttributeValue<int>( _strObjectComponetName );
-		return coin;
+		return GetAttributeValue<int>( _strObjectComponetName );
 	}
 	
 }
