@@ -87,15 +87,15 @@ public class SlXmlMgr
         XmlNode root = doc.SelectSingleNode("Root");
         XmlNodeList nodeList = root.SelectNodes("Node");
 
-        SortedList<int, XmlNode> node = new SortedList<int, XmlNode>(nodeList.Count);
-        List<XmlNode> nodeList1 = new List<XmlNode>();
+        SortedList<int, XmlNode> nodesByKey = new SortedList<int, XmlNode>(nodeList.Count);
+        List<XmlNode> nodesInOrder = new List<XmlNode>();
         foreach (XmlNode item in nodeList)
         {
             string index = item.FirstChild.InnerText.Trim();
             try
             {
-                node.Add(System.Convert.ToInt32(index), item);
-                nodeList1.Add(item);
+                nodesByKey.Add(System.Convert.ToInt32(index), item);
+                nodesInOrder.Add(item);
 			}
 			catch(System.Exception e)
 			{
@@ -103,8 +103,8 @@ public class SlXmlMgr
 			}
         }
 
-        tables.Add(name, node);
-        tablesList.Add(name, nodeList1);
+        tables.Add(name, nodesByKey);
+        tablesList.Add(name, nodesInOrder);
         return true;
     }
 

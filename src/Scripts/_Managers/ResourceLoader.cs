@@ -460,19 +460,19 @@ public class ResourceLoader : Singleton<ResourceLoader>
 			UnityEngine.Object loaded = GetLoadedAsset(path);
 			if (loaded == null)
 			{
-				bool isContain = false;				
+				bool isNew = false;				
 				// 요청하는 리스트에 요청한 게 없으면 추가해줌.
 				if (_reqAssetLoadCallBackLIST.ContainsKey(path) == false)
 				{
-					isContain = true;						
+					isNew = true;						
 					_reqAssetLoadCallBackLIST.Add(path, null);
 				}
 
 				// 요청하는 리스트에 요청한 게 있으면 건너뜀.				
-				isContain = !_reqAssetLoadLIST.ContainsKey(path);
+				isNew = !_reqAssetLoadLIST.ContainsKey(path);
 				
 				// 요청
-				if (isContain)
+				if (isNew)
 				{
 					StartCoroutineLoad(path, showLoad);
 				}

@@ -60,11 +60,11 @@ public class SlAndroidNative : SlBaseNative
 
     public override void RestartApp()
     {
-		AndroidJavaClass jNetWorkClass = new AndroidJavaClass("android.app.PendingIntent");
+		AndroidJavaClass jPendingIntentClass = new AndroidJavaClass("android.app.PendingIntent");
 		AndroidJavaObject jContext = m_currentActivity.Call<AndroidJavaObject>("getBaseContext");			
 		AndroidJavaObject jIntent = jContext.Call<AndroidJavaObject>("getPackageManager").Call<AndroidJavaObject>("getLaunchIntentForPackage", jContext.Call<string>("getPackageName"));
 		AndroidJavaObject jAppContext = m_currentActivity.Call<AndroidJavaObject>("getApplicationContext");
-		AndroidJavaObject jPendingIntent = jNetWorkClass.CallStatic<AndroidJavaObject>("getActivity", jAppContext, 123456, jIntent, jNetWorkClass.GetStatic<int>("FLAG_CANCEL_CURRENT"));
+		AndroidJavaObject jPendingIntent = jPendingIntentClass.CallStatic<AndroidJavaObject>("getActivity", jAppContext, 123456, jIntent, jPendingIntentClass.GetStatic<int>("FLAG_CANCEL_CURRENT"));
 		AndroidJavaClass jAlarmClass = new AndroidJavaClass("android.app.AlarmManager");
 		AndroidJavaClass jSystemClass = new AndroidJavaClass("java.lang.System");
 		AndroidJavaObject jAlarmManager = m_currentActivity.Call<AndroidJavaObject>("getSystemService", "alarm");
