@@ -11,8 +11,8 @@ public class StepContinue : Step
 			return;
 		}
 		base.OnEnter();
-		string @string = Singleton<XmlManager>.Instance.GetXml("AssetPath").GetString("Popup_Contine", Static._data);
-		GameObject asset = Singleton<ResourceLoader>.Instance.GetAsset<GameObject>(@string);
+		string assetPath = Singleton<XmlManager>.Instance.GetXml("AssetPath").GetString("Popup_Contine", Static._data);
+		GameObject asset = Singleton<ResourceLoader>.Instance.GetAsset<GameObject>(assetPath);
 		Help.SetParent(asset.transform, base.transform);
 		asset.GetComponent<BasePopup>().OnWindow();
 	}

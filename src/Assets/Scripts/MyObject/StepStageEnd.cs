@@ -23,8 +23,8 @@ public class StepStageEnd : Step
 		{
 			MonoSingleton<GameInfo>.Instance.Save();
 		}
-		string @string = Singleton<XmlManager>.Instance.GetXml("AssetPath").GetString("Popup_Result", "Data");
-		GameObject asset = Singleton<ResourceLoader>.Instance.GetAsset<GameObject>(@string);
+		string assetPath = Singleton<XmlManager>.Instance.GetXml("AssetPath").GetString("Popup_Result", "Data");
+		GameObject asset = Singleton<ResourceLoader>.Instance.GetAsset<GameObject>(assetPath);
 		Help.SetParent(asset.transform, BaseInstance<TopUI>.Instance.transform);
 		asset.GetComponent<BasePopup>().OnWindow();
 	}

@@ -6,8 +6,8 @@ public class StepTitle : Step
 	{
 		base.OnEnter();
 		MonoSingleton<GameInfo>.Instance._progress = eStageProgress.title;
-		string @string = Singleton<XmlManager>.Instance.GetXml("AssetPath").GetString("Popup_Lobby", Static._data);
-		GameObject asset = Singleton<ResourceLoader>.Instance.GetAsset<GameObject>(@string);
+		string assetPath = Singleton<XmlManager>.Instance.GetXml("AssetPath").GetString("Popup_Lobby", Static._data);
+		GameObject asset = Singleton<ResourceLoader>.Instance.GetAsset<GameObject>(assetPath);
 		Help.SetParent(asset.transform, BaseInstance<TopUI>.Instance.transform);
 		asset.GetComponent<BasePopup>().OnWindow();
 		BaseInstance<EventCountManager>.Instance.ClearLock();

@@ -9,12 +9,12 @@ public class GameOption : BaseMonoObject
 		if (!_isLoading)
 		{
 			_isLoading = true;
-			string @string = Singleton<XmlManager>.Instance.GetXml("AssetPath").GetString("Popup_Option", Static._data);
-			Singleton<ResourceLoader>.Instance.GetAsset<GameObject>(@string, delegate(object @get)
+			string assetPath = Singleton<XmlManager>.Instance.GetXml("AssetPath").GetString("Popup_Option", Static._data);
+			Singleton<ResourceLoader>.Instance.GetAsset<GameObject>(assetPath, delegate(object get)
 			{
 				_isLoading = false;
-				GameObject gameObject = @get as GameObject;
-				gameObject.GetComponent<BasePopup>().OnWindow();
+				GameObject obj = get as GameObject;
+				obj.GetComponent<BasePopup>().OnWindow();
 			});
 		}
 	}

@@ -22,8 +22,8 @@ public class GamePause : BaseMonoObject
 			break;
 		default:
 		{
-			string @string = Singleton<XmlManager>.Instance.GetXml("AssetPath").GetString("Popup_IngameOption", Static._data);
-			GameObject asset = Singleton<ResourceLoader>.Instance.GetAsset<GameObject>(@string);
+			string assetPath = Singleton<XmlManager>.Instance.GetXml("AssetPath").GetString("Popup_IngameOption", Static._data);
+			GameObject asset = Singleton<ResourceLoader>.Instance.GetAsset<GameObject>(assetPath);
 			Help.SetParent(asset.transform, BaseInstance<TopUI>.Instance.transform);
 			asset.GetComponent<BasePopup>().OnWindow();
 			break;

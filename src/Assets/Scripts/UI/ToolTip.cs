@@ -20,12 +20,12 @@ public class ToolTip : BaseMonoObject
 
 	public override void OnEnter()
 	{
-		string @string = Singleton<XmlManager>.Instance.GetXml("AssetPath").GetString(_toolTipPath, Static._data);
-		Singleton<ResourceLoader>.Instance.GetAsset<GameObject>(@string, delegate(object @get)
+		string assetPath = Singleton<XmlManager>.Instance.GetXml("AssetPath").GetString(_toolTipPath, Static._data);
+		Singleton<ResourceLoader>.Instance.GetAsset<GameObject>(assetPath, delegate(object get)
 		{
-			GameObject gameObject = (GameObject)@get;
-			Help.SetParent(gameObject.transform, BaseInstance<TopUI>.Instance.transform);
-			gameObject.GetComponent<BasePopup>().OnWindow();
+			GameObject obj = (GameObject)get;
+			Help.SetParent(obj.transform, BaseInstance<TopUI>.Instance.transform);
+			obj.GetComponent<BasePopup>().OnWindow();
 		});
 	}
 }
