@@ -16,15 +16,13 @@ public class Step : BaseMonoObject
 	public override void OnEnter()
 	{
 		base.gameObject.SetActive(true);
-		BaseMonoObject[] enableObjects = _enableObjects;
-		foreach (BaseMonoObject baseMonoObject in enableObjects)
+		foreach (BaseMonoObject obj in _enableObjects)
 		{
-			baseMonoObject.IsEnable = true;
+			obj.IsEnable = true;
 		}
-		enableObjects = _disableObjects;
-		foreach (BaseMonoObject baseMonoObject2 in enableObjects)
+		foreach (BaseMonoObject obj in _disableObjects)
 		{
-			baseMonoObject2.IsEnable = false;
+			obj.IsEnable = false;
 		}
 	}
 

@@ -26,10 +26,9 @@ public class StepMultiPlayEnter : Step
 		}
 		else if (MonoSingleton<GameInfo>.Instance.MultiUserCount == MonoSingleton<GameInfo>.Instance.MultiReadyCount)
 		{
-			BaseMonoObject[] multiScores = _multiScores;
-			foreach (BaseMonoObject baseMonoObject in multiScores)
+			foreach (BaseMonoObject multiScore in _multiScores)
 			{
-				baseMonoObject.OnEnter();
+				multiScore.OnEnter();
 			}
 			MonoSingleton<GameInfo>.Instance.IsMultiPlaying = true;
 			MonoSingleton<GameInfo>.Instance.MultiGameTime = 60f;

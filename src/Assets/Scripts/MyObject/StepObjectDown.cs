@@ -10,10 +10,9 @@ public class StepObjectDown : Step
 	{
 		base.OnEnter();
 		MonoSingleton<GameInfo>.Instance._progress = eStageProgress.play;
-		BaseMonoObject[] turnStartEnters = _turnStartEnters;
-		foreach (BaseMonoObject baseMonoObject in turnStartEnters)
+		foreach (BaseMonoObject turnStartEnter in _turnStartEnters)
 		{
-			baseMonoObject.OnEnter();
+			turnStartEnter.OnEnter();
 		}
 		BaseInstance<StageObjectManager>.Instance.CreateObject(MonoSingleton<GameInfo>.Instance.StageLevel);
 		BaseInstance<StageObjectManager>.Instance.MoveObject();
