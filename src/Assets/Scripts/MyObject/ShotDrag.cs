@@ -88,8 +88,8 @@ public class ShotDrag : BaseManager<ShotDrag>
 
 	public float DragLength()
 	{
-		Vector3 vector = _shotDragEnd - _shotDragStart;
-		return (!(_shotDragEnd.y > _shotDragStart.y)) ? 0f : vector.magnitude;
+		Vector3 drag = _shotDragEnd - _shotDragStart;
+		return (!(_shotDragEnd.y > _shotDragStart.y)) ? 0f : drag.magnitude;
 	}
 
 	public bool IsDrag()

@@ -9,17 +9,17 @@ public class ShotLine : BaseMonoObject
 	private void Update()
 	{
 		BaseInstance<BallManager>.Instance.SetDir();
-		int num = MonoSingleton<ItemManager>.Instance.ItemCount(eItem.telescope) + 1;
+		int lineCount = MonoSingleton<ItemManager>.Instance.ItemCount(eItem.telescope) + 1;
 		if (BaseInstance<ShotDrag>.Instance.IsDrag())
 		{
 			_shotDir = BaseInstance<BallManager>.Instance._shotStartObject.transform.up;
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < lineCount; i++)
 			{
 				_goLines[i].OnUpdate();
 			}
 			return;
 		}
-		for (int j = 0; j < num; j++)
+		for (int j = 0; j < lineCount; j++)
 		{
 			_goLines[j].Show(false);
 		}
@@ -27,8 +27,8 @@ public class ShotLine : BaseMonoObject
 
 	public override void OnEnter()
 	{
-		int num = MonoSingleton<ItemManager>.Instance.ItemCount(eItem.telescope) + 1;
-		for (int i = 0; i < num; i++)
+		int lineCount = MonoSingleton<ItemManager>.Instance.ItemCount(eItem.telescope) + 1;
+		for (int i = 0; i < lineCount; i++)
 		{
 			_goLines[i].OnEnter();
 		}
@@ -50,8 +50,8 @@ public class ShotLine : BaseMonoObject
 			Update();
 			return;
 		}
-		int num = MonoSingleton<ItemManager>.Instance.ItemCount(eItem.telescope) + 1;
-		for (int i = 0; i < num; i++)
+		int lineCount = MonoSingleton<ItemManager>.Instance.ItemCount(eItem.telescope) + 1;
+		for (int i = 0; i < lineCount; i++)
 		{
 			_goLines[i].Show(show);
 		}

@@ -103,11 +103,11 @@ public class ShotLineObject : BaseMonoObject
 		}
 		if (_goHitPos != null)
 		{
-			float num = MonoSingleton<GameInfo>.Instance.BallSize * 0.5f;
+			float radius = MonoSingleton<GameInfo>.Instance.BallSize * 0.5f;
 			Vector3 localScale = _goHitPos.transform.localScale;
-			localScale.x = num;
-			localScale.y = num;
-			localScale.z = num;
+			localScale.x = radius;
+			localScale.y = radius;
+			localScale.z = radius;
 			_goHitPos.transform.localScale = localScale;
 		}
 	}
@@ -116,8 +116,8 @@ public class ShotLineObject : BaseMonoObject
 	{
 		Show(true);
 		_hitType = 0;
-		float num = Raycast(_length);
-		if (num != _lineObject.transform.localScale.y)
+		float length = Raycast(_length);
+		if (length != _lineObject.transform.localScale.y)
 		{
 			Vector3 localScale = _lineObject.transform.localScale;
 			localScale.y = Raycast(_length);
@@ -134,8 +134,8 @@ public class ShotLineObject : BaseMonoObject
 	{
 		Show(true);
 		_hitType = 0;
-		ShotLineObject shotLineObject = BaseInstance<ShotDrag>.Instance._shotLine._goLines[_index - 1];
-		switch ((eHitType)shotLineObject._hitType)
+		ShotLineObject prevLine = BaseInstance<ShotDrag>.Instance._shotLine._goLines[_index - 1];
+		switch ((eHitType)prevLine._hitType)
 		{
 		case eHitType.None:
 		case eHitType.Floor:
@@ -143,10 +143,10 @@ public class ShotLineObject : BaseMonoObject
 			return;
 		}
 		Vector3 localScale = _lineObject.transform.localScale;
-		base.transform.up = shotLineObject._reflect;
-		base.transform.position = shotLineObject._hitPos;
+		base.transform.up = prevLine._reflect;
+		base.transform.position = prevLine._hitPos;
 		localScale.y = Raycast(_length);
-		if ((eHitType)shotLineObject._hitType == eHitType.None)
+		if ((eHitType)prevLine._hitType == eHitType.None)
 		{
 			Show(false);
 			return;
@@ -163,15 +163,15 @@ public class ShotLineObject : BaseMonoObject
 	{
 		Show(true);
 		Vector3 localScale = _lineObject.transform.localScale;
-		Vector3 vector = BaseInstance<ShotDrag>.Instance.ShotDragEnd - BaseInstance<ShotDrag>.Instance.ShotDragStart;
-		localScale.y = vector.magnitude * 0.5f;
+		Vector3 drag = BaseInstance<ShotDrag>.Instance.ShotDragEnd - BaseInstance<ShotDrag>.Instance.ShotDragStart;
+		localScale.y = drag.magnitude * 0.5f;
 		_lineObject.transform.localScale = localScale;
 		base.transform.position = BaseInstance<ShotDrag>.Instance.ShotDragStart;
 		Vector2 mainTextureScale = _uiTexture.material.mainTextureScale;
 		mainTextureScale.y = localScale.y / _tilingSize;
 		_uiTexture.material.mainTextureScale = mainTextureScale;
 		ScrollTexture();
-		base.transform.up = vector.normalized;
+		base.transform.up = drag.normalized;
 	}
 
 	protected void ScrollTexture()
@@ -194,8 +194,8 @@ public class ShotLineObject : BaseMonoObject
 
 	protected float Raycast(float size)
 	{
-		float num = MonoSingleton<GameInfo>.Instance.BallSize * 0.5f;
-		if (BlickRaycast.SphereCastAll(base.transform.position, num, base.transform.up, _length * 2f, 8, _tags))
+		float radius = MonoSingleton<GameInfo>.Instance.BallSize * 0.5f;
+		if (BlickRaycast.SphereCastAll(base.transform.position, radius, base.transform.up, _length * 2f, 8, _tags))
 		{
 			switch (BlickRaycast._castHit.collider.tag)
 			{
@@ -203,12 +203,12 @@ public class ShotLineObject : BaseMonoObject
 			case "wall":
 				_reflect = Vector3.Reflect(base.transform.up, BlickRaycast._castHit.normal);
 				_reflect.z = 0f;
-				_hitPos = BlickRaycast._castHit.point + BlickRaycast._castHit.normal * num;
+				_hitPos = BlickRaycast._castHit.point + BlickRaycast._castHit.normal * radius;
 				size = (_hitPos - base.transform.position).magnitude * 0.5f;
 				_hitType = 1;
 				break;
 			case "floor":
-				_hitPos = BlickRaycast._castHit.point + BlickRaycast._castHit.normal * num;
+				_hitPos = BlickRaycast._castHit.point + BlickRaycast._castHit.normal * radius;
 				size = (_hitPos - base.transform.position).magnitude * 0.5f;
 				_hitType = 2;
 				break;

@@ -15,8 +15,8 @@ public class StepLevelFail : Step
 			multiGameMsg._msgName = "game end";
 			multiGameMsg._packet = 1;
 			multiGameMsg._strJson = MonoSingleton<GameInfo>.Instance.PlayScore.ToString();
-			string text = JsonUtility.ToJson(multiGameMsg);
-			MonoSingleton<MCGoogle>.Instance.SendMessageAll(Help.ConvertToByte(text));
+			string json = JsonUtility.ToJson(multiGameMsg);
+			MonoSingleton<MCGoogle>.Instance.SendMessageAll(Help.ConvertToByte(json));
 		}
 	}
 

@@ -5,21 +5,21 @@ public class StepStageEnd : Step
 	public override void OnEnter()
 	{
 		base.OnEnter();
-		bool flag = false;
+		bool isNewBest = false;
 		if (MonoSingleton<GameInfo>.Instance.BestLevel < MonoSingleton<GameInfo>.Instance.StageLevel)
 		{
 			MonoSingleton<GameInfo>.Instance.BestLevel = MonoSingleton<GameInfo>.Instance.StageLevel;
 			MonoSingleton<MCGoogle>.Instance.LeaderBoard(MonoSingleton<MCGoogle>.Instance.GetLeaderBoardXml().GetString("Leaderboard", Static._data), MonoSingleton<GameInfo>.Instance.BestLevel);
-			flag = true;
+			isNewBest = true;
 		}
 		if (MonoSingleton<GameInfo>.Instance.BestScore < MonoSingleton<GameInfo>.Instance.PlayScore)
 		{
 			MonoSingleton<GameInfo>.Instance.BestScore = MonoSingleton<GameInfo>.Instance.PlayScore;
 			UploadNewHighScore.SendNewScore(MonoSingleton<GameInfo>.Instance.gameData._nick, MonoSingleton<GameInfo>.Instance.BestScore, MonoSingleton<GameInfo>.Instance.gameData._nation);
-			flag = true;
+			isNewBest = true;
 		}
 		MonoSingleton<MCGoogle>.Instance.SendAchievement();
-		if (flag)
+		if (isNewBest)
 		{
 			MonoSingleton<GameInfo>.Instance.Save();
 		}
