@@ -115,7 +115,7 @@ public class ShotLineObject : BaseMonoObject
 	private void UpdateFirst()
 	{
 		Show(true);
-		_hitType = 0;
+		_hitType = (int)eHitType.None;
 		float length = Raycast(_length);
 		if (length != _lineObject.transform.localScale.y)
 		{
@@ -133,7 +133,7 @@ public class ShotLineObject : BaseMonoObject
 	private void UpdateExtend()
 	{
 		Show(true);
-		_hitType = 0;
+		_hitType = (int)eHitType.None;
 		ShotLineObject prevLine = BaseInstance<ShotDrag>.Instance._shotLine._goLines[_index - 1];
 		switch ((eHitType)prevLine._hitType)
 		{
@@ -205,12 +205,12 @@ public class ShotLineObject : BaseMonoObject
 				_reflect.z = 0f;
 				_hitPos = BlickRaycast._castHit.point + BlickRaycast._castHit.normal * radius;
 				size = (_hitPos - base.transform.position).magnitude * 0.5f;
-				_hitType = 1;
+				_hitType = (int)eHitType.Target;
 				break;
 			case "floor":
 				_hitPos = BlickRaycast._castHit.point + BlickRaycast._castHit.normal * radius;
 				size = (_hitPos - base.transform.position).magnitude * 0.5f;
-				_hitType = 2;
+				_hitType = (int)eHitType.Floor;
 				break;
 			}
 		}
