@@ -493,7 +493,7 @@ public class GameInfo : MonoSingleton<GameInfo>
 
         Reset();
 
-        _ballSize = XmlManager.Instance.GetXml("StringData", string.Empty).GetFloat("BallSize", "Data");
+        _ballSize = XmlManager.Instance.GetXml("StringData", string.Empty).GetFloat("BallSize", Static._data);
     }
 
     public void Reset()

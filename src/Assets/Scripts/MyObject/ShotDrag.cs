@@ -24,7 +24,7 @@ public class ShotDrag : BaseManager<ShotDrag>
 
 	public override void Init()
 	{
-		_needLength = Singleton<XmlManager>.Instance.GetXml("StringData").GetFloat("ShotLineNeedLength", "Data");
+		_needLength = Singleton<XmlManager>.Instance.GetXml("StringData").GetFloat("ShotLineNeedLength", Static._data);
 		if (_camera == null)
 		{
 			_camera = Object.FindObjectOfType<UICamera>().GetComponent<Camera>();

@@ -8,7 +8,7 @@ public class StepProgress : Step
 	{
 		base.OnEnter();
 		MonoSingleton<GameInfo>.Instance._progress = eStageProgress.play;
-		_collectBallTime = Singleton<XmlManager>.Instance.GetXml("StringData").GetFloat("CollectBallTime", "Data");
+		_collectBallTime = Singleton<XmlManager>.Instance.GetXml("StringData").GetFloat("CollectBallTime", Static._data);
 		MonoSingleton<GameInfo>.Instance.ElpasedTimeObjectDestroy = 0f;
 	}
 

@@ -23,7 +23,7 @@ public class StepStageEnd : Step
 		{
 			MonoSingleton<GameInfo>.Instance.Save();
 		}
-		string assetPath = Singleton<XmlManager>.Instance.GetXml("AssetPath").GetString("Popup_Result", "Data");
+		string assetPath = Singleton<XmlManager>.Instance.GetXml("AssetPath").GetString("Popup_Result", Static._data);
 		GameObject asset = Singleton<ResourceLoader>.Instance.GetAsset<GameObject>(assetPath);
 		Help.SetParent(asset.transform, BaseInstance<TopUI>.Instance.transform);
 		asset.GetComponent<BasePopup>().OnWindow();
