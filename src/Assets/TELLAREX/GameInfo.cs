@@ -573,7 +573,7 @@ public class GameInfo : MonoSingleton<GameInfo>
         }
         catch (Exception E)
         {
-            RenviliaLog.LogE((object)E);
+            RenviliaLog.LogE(E);
         }
 
     }
