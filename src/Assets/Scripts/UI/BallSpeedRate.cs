@@ -13,7 +13,7 @@ public class BallSpeedRate : BaseMonoObject
 
 	public void ExchangeBallSpeed(UIToggle toggle)
 	{
-		if (!(toggle != null) || MonoSingleton<GameInfo>.Instance.IsPlaying)
+		if (toggle == null || MonoSingleton<GameInfo>.Instance.IsPlaying)
 		{
 			if (toggle != null)
 			{
