@@ -24,7 +24,7 @@ public class ShotDrag : BaseManager<ShotDrag>
 
 	public override void Init()
 	{
-		_needLength = Singleton<XmlManager>.Instance.GetXml("StringData").GetFloat("ShotLineNeedLength", "Data");
+		_needLength = Singleton<XmlManager>.Instance.GetXml("StringData").GetFloat("ShotLineNeedLength", Static._data);
 		if (_camera == null)
 		{
 			_camera = Object.FindObjectOfType<UICamera>().GetComponent<Camera>();
@@ -88,8 +88,8 @@ public class ShotDrag : BaseManager<ShotDrag>
 
 	public float DragLength()
 	{
-		Vector3 vector = _shotDragEnd - _shotDragStart;
-		return (!(_shotDragEnd.y > _shotDragStart.y)) ? 0f : vector.magnitude;
+		Vector3 drag = _shotDragEnd - _shotDragStart;
+		return (!(_shotDragEnd.y > _shotDragStart.y)) ? 0f : drag.magnitude;
 	}
 
 	public bool IsDrag()
