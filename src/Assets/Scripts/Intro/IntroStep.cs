@@ -93,10 +93,10 @@ public class StepIntroGoogle : IntroStep
     public void GoogleLogin()
     {
         RenviliaLog.Log(MonoSingleton<MCGoogle>.Instance);
-        MonoSingleton<MCGoogle>.Instance.SignIn(new MCGoogle.CallBackSignIn(SingIn));
+        MonoSingleton<MCGoogle>.Instance.SignIn(new MCGoogle.CallBackSignIn(SignIn));
     }
     
-    protected void SingIn(bool success, string msg)
+    protected void SignIn(bool success, string msg)
     {
         RenviliaLog.Log("Google Sigin " + success + " " + msg);
         if (success)
