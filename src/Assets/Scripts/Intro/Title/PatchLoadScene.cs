@@ -93,10 +93,7 @@ public class PatchLoadScene : MonoBehaviour
         else
         {
             RenviliaLog.Log("down fail : " + path);
-            string uiErrorText = _errorMsgID != 0 ? SlXmlMgr.Instance.GetUIText(_errorMsgID) : "로딩중 문제가 발생하여 게임을 종료합니다";
-            UICamera uiCam = FindObjectOfType<UICamera>();
-            MsgBox mb = MsgBox.Create(uiErrorText, uiCam.transform);
-            mb.OnOK = Quit;
+            ShowLoadingError();
         }
         www.Dispose();
     }
@@ -137,9 +134,16 @@ public class PatchLoadScene : MonoBehaviour
 
         if (false.Equals(o))
         {
-            MsgBox mb = MsgBox.Create(SlXmlMgr.Instance.GetUIText(_errorMsgID), FindObjectOfType<UICamera>().transform);
-            mb.OnOK = Quit;
+            ShowLoadingError();
         }
+    }
+
+    protected void ShowLoadingError()
+    {
+        string uiErrorText = _errorMsgID != 0 ? SlXmlMgr.Instance.GetUIText(_errorMsgID) : "로딩중 문제가 발생하여 게임을 종료합니다";
+        UICamera uiCam = FindObjectOfType<UICamera>();
+        MsgBox mb = MsgBox.Create(uiErrorText, uiCam.transform);
+        mb.OnOK = Quit;
     }
 
     public void EndLoadAssetBundleInfo(object o)
